@@ -1,0 +1,6 @@
+namespace SisInventarios.WPF.ViewModels;
+
+public interface INavigationTarget
+{
+    void OnNavigatedTo();
+}

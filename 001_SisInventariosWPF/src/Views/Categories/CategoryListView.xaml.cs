@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace SisInventarios.WPF.Views.Categories;
+
+public partial class CategoryListView : UserControl
+{
+    public CategoryListView()
+    {
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace SisInventarios.WPF.Views.Companies;
+
+public partial class BusinessListView : UserControl
+{
+    public BusinessListView()
+    {
+        InitializeComponent();
+    }
+}

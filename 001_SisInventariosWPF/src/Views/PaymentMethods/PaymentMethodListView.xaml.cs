@@ -1,0 +1,9 @@
+namespace SisInventarios.WPF.Views.PaymentMethods;
+
+public partial class PaymentMethodListView : UserControl
+{
+    public PaymentMethodListView()
+    {
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,9 @@
+namespace SisInventarios.WPF.Views.Roles;
+
+public partial class RoleListView : UserControl
+{
+    public RoleListView()
+    {
+        InitializeComponent();
+    }
+}

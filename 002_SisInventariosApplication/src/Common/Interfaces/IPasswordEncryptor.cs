@@ -1,0 +1,6 @@
+namespace SisInventarios.Application.Common.Interfaces;
+
+public interface IPasswordEncryptor
+{
+    string Encrypt(string plainText);
+}

@@ -1,0 +1,7 @@
+namespace SisInventarios.Application.DTOs;
+
+public record PaymentQuotaDto(
+    Guid Id,
+    int  Amount,
+    int  Interest
+);

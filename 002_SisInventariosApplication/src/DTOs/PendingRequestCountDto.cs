@@ -1,0 +1,3 @@
+namespace SisInventarios.Application.DTOs;
+
+public record PendingRequestCountDto(int MyRequests, int ToAssign);

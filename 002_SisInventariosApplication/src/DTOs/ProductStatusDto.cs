@@ -1,0 +1,7 @@
+namespace SisInventarios.Application.DTOs;
+
+public sealed record ProductStatusDto(
+    Guid Id,
+    string Name,
+    DateTime? CreateDate
+);

@@ -1,0 +1,7 @@
+namespace SisInventarios.Application.DTOs;
+
+public record ProductStatusPriceInput(
+    Guid ProductStatusId,
+    decimal Price,
+    decimal MinimunPrice
+);

@@ -1,0 +1,13 @@
+/*
+ * Immutable screen record with identifier, name, description and button name, and no assignment
+ * flag.
+ */
+using System;
+
+namespace SisInventarios.Application.DTOs;
+
+public sealed record ScreenDto(
+    Guid Id,
+    string Name,
+    string Description,
+    string ButtonName);

@@ -1,0 +1,5 @@
+using MediatR;
+
+namespace SisInventarios.Application.DTOs;
+
+public record TypeMovementInventoryDto(Guid Id, string Name);

@@ -1,0 +1,10 @@
+namespace SisInventarios.Application.DTOs.Web;
+
+public sealed record WebOffersHeaderInput(
+    string? OffersEyebrow,
+    string? OffersTitle,
+    string? OffersSubtitle,
+    string? OffersIconKey,
+    string OffersColorHex,
+    string? OffersImagePath,
+    string OffersImageMode);

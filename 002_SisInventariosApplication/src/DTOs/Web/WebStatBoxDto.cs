@@ -1,0 +1,5 @@
+namespace SisInventarios.Application.DTOs.Web;
+
+public sealed record WebStatBoxDto(
+    string Value,
+    string Label);

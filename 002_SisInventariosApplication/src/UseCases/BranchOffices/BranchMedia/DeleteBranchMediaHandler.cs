@@ -1,0 +1,32 @@
+/*
+ * Removes a media record through the branch repository, then deletes stored files by the public id
+ * that the repository returns. The record goes first, so a storage failure can leave files with no
+ * record.
+ */
+using MediatR;
+using SisInventarios.Application.Common.Interfaces;
+using SisInventarios.Domain.Interfaces.Repositories;
+
+namespace SisInventarios.Application.UseCases.BranchOffices.BranchMedia;
+
+public sealed class DeleteBranchMediaHandler : IRequestHandler<DeleteBranchMediaCommand, Unit>
+{
+    private readonly IBranchOfficeRepository _repo;
+    private readonly IMediaStorageService    _storage;
+
+    public DeleteBranchMediaHandler(IBranchOfficeRepository repo, IMediaStorageService storage)
+    {
+        _repo    = repo;
+        _storage = storage;
+    }
+
+    public async Task<Unit> Handle(DeleteBranchMediaCommand request, CancellationToken ct)
+    {
+        var publicId = await _repo.DeleteMediaAsync(request.MediaId, ct);
+        // Storage is called only when the repository returned a non-empty id.
+        if (!string.IsNullOrEmpty(publicId))
+            await _storage.DeleteByPrefixAsync(publicId, ct);
+
+        return Unit.Value;
+    }
+}

@@ -1,0 +1,8 @@
+using MediatR;
+
+namespace SisInventarios.Application.UseCases.Categories.CreateCategory;
+
+public sealed record CreateCategoryCommand(
+    Guid BusinessId,
+    string Name,
+    string? Description) : IRequest<Unit>;

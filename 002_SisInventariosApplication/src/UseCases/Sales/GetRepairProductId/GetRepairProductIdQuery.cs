@@ -1,0 +1,5 @@
+using MediatR;
+
+namespace SisInventarios.Application.UseCases.Sales.GetRepairProductId;
+
+public sealed record GetRepairProductIdQuery : IRequest<Guid?>;

@@ -1,0 +1,28 @@
+using MediatR;
+using SisInventarios.Application.Common.Interfaces;
+
+namespace SisInventarios.Application.UseCases.Web.WebHome.UploadHomeSlideImage;
+
+public sealed record UploadHomeSlideImageCommand(Guid BusinessId, byte[] Content) : IRequest<string>;
+
+public sealed class UploadHomeSlideImageHandler : IRequestHandler<UploadHomeSlideImageCommand, string>
+{
+    private readonly IImageProcessingService _images;
+    private readonly IMediaStorageService _storage;
+
+    public UploadHomeSlideImageHandler(IImageProcessingService images, IMediaStorageService storage)
+    {
+        _images = images;
+        _storage = storage;
+    }
+
+    public async Task<string> Handle(UploadHomeSlideImageCommand request, CancellationToken ct)
+    {
+        using var ms = new MemoryStream(request.Content);
+        var variants = await _images.GenerateVariantsAsync(ms, ct);
+        var pathBase = $"home/{request.BusinessId:N}/slide-{Guid.NewGuid():N}";
+        foreach (var v in variants)
+            await _storage.UploadAsync($"{pathBase}-{v.VariantSuffix}.{v.Extension}", v.Bytes, v.ContentType, ct);
+        return pathBase;
+    }
+}

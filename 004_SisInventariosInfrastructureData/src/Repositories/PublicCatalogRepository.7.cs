@@ -1,0 +1,90 @@
+using Microsoft.EntityFrameworkCore;
+using SisInventarios.Application.Common.Interfaces;
+using SisInventarios.Application.DTOs.Public;
+using SisInventarios.Domain.Enums;
+using SisInventarios.Domain.ValueObjects;
+using SisInventarios.Infrastructure.Data.Context;
+using SisInventarios.Infrastructure.Data.Entities;
+
+namespace SisInventarios.Infrastructure.Data.Repositories;
+
+public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
+{
+    public async Task<PagedResult<PublicProductCardDto>> ListAsync(
+        Guid businessId,
+        int page,
+        int pageSize,
+        string? categorySlug,
+        bool onlyOffers,
+        string? search,
+        string? badgeSlug,
+        decimal? minPrice,
+        decimal? maxPrice,
+        bool inStock,
+        string sort,
+        CancellationToken ct)
+    {
+        var now = DateTime.Now;
+        var q = VisibleProducts(businessId);
+
+        if (!string.IsNullOrWhiteSpace(categorySlug))
+            q = q.Where(p => p.IdWebCategoryNavigation.Slug == categorySlug);
+
+        if (!string.IsNullOrWhiteSpace(badgeSlug))
+        {
+            var slug = badgeSlug.Trim();
+            var match = await _context.WebBadges.AsNoTracking()
+                .Where(b => b.IdBussines == businessId && b.IsActive)
+                .Select(b => new { b.IdWebBadge, b.Name })
+                .ToListAsync(ct);
+            var idBadge = match.FirstOrDefault(b => BadgeSlug.Slugify(b.Name) == slug)?.IdWebBadge;
+            if (idBadge == null)
+                return new PagedResult<PublicProductCardDto>(Array.Empty<PublicProductCardDto>(), page, pageSize, 0);
+            q = q.Where(p => p.IdWebBadge == idBadge);
+        }
+
+        if (!string.IsNullOrWhiteSpace(search))
+        {
+            var s = search.Trim();
+            q = q.Where(p =>
+                p.Name.Contains(s) ||
+                (p.Slogan != null && p.Slogan.Contains(s)) ||
+                (p.ShortDescription != null && p.ShortDescription.Contains(s)) ||
+                p.IdWebCategoryNavigation.Name.Contains(s));
+        }
+
+        if (onlyOffers)
+            q = q.Where(p => p.OfferPrice != null
+                             && p.OfferStartDate <= now && p.OfferEndDate >= now);
+
+        var base0 = q.Select(p => new
+        {
+            P = p,
+            Eff = p.OfferPrice != null && p.OfferPrice > 0
+                  && p.OfferStartDate <= now && p.OfferEndDate >= now
+                  && p.OfferPrice < (p.WebPrice ?? (p.IdProductStatusPriceNavigation != null ? (decimal?)p.IdProductStatusPriceNavigation.Price : null) ?? 0m)
+                      ? p.OfferPrice!.Value
+                      : (p.WebPrice ?? (p.IdProductStatusPriceNavigation != null ? (decimal?)p.IdProductStatusPriceNavigation.Price : null) ?? 0m),
+            Stock = p.IdProductNavigation.BranchOfficeInventories.Sum(b => b.Amount ?? 0)
+        });
+        if (minPrice.HasValue) base0 = base0.Where(x => x.Eff >= minPrice.Value);
+        if (maxPrice.HasValue) base0 = base0.Where(x => x.Eff <= maxPrice.Value);
+        if (inStock) base0 = base0.Where(x => x.Stock > 0);
+
+        var total = await base0.CountAsync(ct);
+        var s2 = sort;
+        var ordered = s2 switch
+        {
+            "price_asc" => base0.OrderBy(x => x.Eff),
+            "price_desc" => base0.OrderByDescending(x => x.Eff),
+            "newest" => base0.OrderByDescending(x => x.P.CreateDate),
+            "name" => base0.OrderBy(x => x.P.Name),
+            _ => base0.OrderByDescending(x => x.P.IsFeatured).ThenBy(x => x.P.SortOrder).ThenBy(x => x.P.Name)
+        };
+
+        var rows = await ToFlat(ordered.ThenBy(x => x.P.Slug).Skip((page - 1) * pageSize).Take(pageSize).Select(x => x.P))
+            .ToListAsync(ct);
+
+        return new PagedResult<PublicProductCardDto>(rows.Select(MapCard).ToList().AsReadOnly(), page, pageSize, total);
+    }
+}
