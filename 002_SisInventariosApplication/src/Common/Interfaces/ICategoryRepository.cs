@@ -5,7 +5,7 @@ namespace SisInventarios.Application.Common.Interfaces;
 public interface ICategoryRepository
 {
     Task<IReadOnlyList<CategoryDto>> GetAllActiveAsync(Guid businessId, CancellationToken ct = default);
-    Task<bool> NameExistsAsync(string name, Guid businessId, Guid? excludeId, CancellationToken ct = default);
+    Task<bool> NameExistsAsync(string name, Guid businessId, Guid? excludeId = null, CancellationToken ct = default);
     Task CreateAsync(Guid businessId, string name, string? description, CancellationToken ct = default);
     Task UpdateAsync(Guid id, string name, string? description, CancellationToken ct = default);
     Task DeleteAsync(Guid id, CancellationToken ct = default);

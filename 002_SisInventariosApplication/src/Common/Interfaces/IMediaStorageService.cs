@@ -8,5 +8,5 @@ public interface IMediaStorageService
     Task DeleteByPrefixAsync(string prefix, CancellationToken ct = default);
     string GetPublicUrl(string key);
     string GetPresignedUrl(string key, int expiryMinutes = 120);
-    Task<MediaStreamResult> GetObjectAsync(string key, CancellationToken ct = default);
+    Task<MediaStreamResult?> GetObjectAsync(string key, CancellationToken ct = default);
 }

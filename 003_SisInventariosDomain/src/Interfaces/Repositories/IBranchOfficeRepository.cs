@@ -12,8 +12,8 @@ public interface IBranchOfficeRepository
     Task ReplaceUsersAsync(Guid branchOfficeId, IReadOnlyList<Guid> userIds, CancellationToken ct = default);
     Task DeactivateAllUsersAsync(Guid branchOfficeId, CancellationToken ct = default);
     Task<IReadOnlyDictionary<Guid, int>> GetUserCountsByBranchAsync(CancellationToken ct = default);
-    Task<IReadOnlyList<(Guid Id, string PathBase, string AltText, bool EsPrincipal, int Orden)>> GetMediaAsync(Guid branchId, CancellationToken ct = default);
-    Task<Guid> AddMediaAsync(Guid branchId, string pathBase, string altText, CancellationToken ct = default);
+    Task<IReadOnlyList<(Guid Id, string PathBase, string? AltText, bool IsMain, int SortOrder)>> GetMediaAsync(Guid branchId, CancellationToken ct = default);
+    Task<Guid> AddMediaAsync(Guid branchId, string pathBase, string? altText, CancellationToken ct = default);
     Task<string?> DeleteMediaAsync(Guid mediaId, CancellationToken ct = default);
     Task SetMainMediaAsync(Guid mediaId, CancellationToken ct = default);
     Task ReorderMediaAsync(Guid branchId, IReadOnlyList<Guid> orderedIds, CancellationToken ct = default);

@@ -8,5 +8,5 @@ public interface IPermissionRepository
     Task<IReadOnlyList<string>> GetActionButtonNamesForRoleAsync(Guid roleId, CancellationToken ct = default);
     Task<IReadOnlyList<(string ScreenName, string ActionName)>> GetActionsByScreenForRoleAsync(Guid roleId, CancellationToken ct = default);
     Task<IReadOnlyList<Guid>> GetBranchOfficeIdsForUserAsync(Guid userId, CancellationToken ct = default);
-    Task<(bool Sysadmin, bool AllPermissions, bool Cashier, bool JustReadProducts)> GetRoleFlagsAsync(Guid roleId, CancellationToken ct = default);
+    Task<(bool DeleteSales, bool ViewInventoryBranch, bool ViewSalesBranch, bool ViewInvestedValue)> GetRoleFlagsAsync(Guid roleId, CancellationToken ct = default);
 }

@@ -21,9 +21,10 @@ public sealed class LoadUserPermissionsHandler : IRequestHandler<LoadUserPermiss
         var actions = await _permissions.GetActionButtonNamesForRoleAsync(roleId, cancellationToken);
         var actionsByScreen = await _permissions.GetActionsByScreenForRoleAsync(roleId, cancellationToken);
         var branches = await _permissions.GetBranchOfficeIdsForUserAsync(request.UserId, cancellationToken);
-        var (read, insert, update, delete) = await _permissions.GetRoleFlagsAsync(roleId, cancellationToken);
+        var (deleteSales, viewInventoryBranch, viewSalesBranch, viewInvestedValue) = await _permissions.GetRoleFlagsAsync(roleId, cancellationToken);
 
-        return new UserPermissionsDto(screens, actions, actionsByScreen, branches, read, insert, update, delete);
+        return new UserPermissionsDto(screens, actions, actionsByScreen.Select(a => (a.ActionName, a.ScreenName)).ToList(), branches,
+            deleteSales, viewInventoryBranch, viewSalesBranch, viewInvestedValue);
     }
 
     private static UserPermissionsDto Empty()

@@ -12,7 +12,7 @@ public sealed class GetBranchMediaHandler(IBranchOfficeRepository repo)
     {
         var media = await repo.GetMediaAsync(request.BranchOfficeId, ct);
         return media
-            .Select(r => new BranchMediaDto(r.MediaId, r.StoredName, r.PosterName, r.IsMain, r.SortOrder))
+            .Select(r => new BranchMediaDto(r.Id, r.PathBase, r.AltText, r.IsMain, r.SortOrder))
             .ToList()
             .AsReadOnly();
     }

@@ -9,13 +9,13 @@ namespace SisInventarios.Application.UseCases.BranchOffices.CreateBranchOffice;
 public sealed record CreateBranchOfficeCommand(
     Guid BusinessId,
     string Name,
-    string Address,
-    string Phone,
+    string? Address,
+    string? Phone,
     Guid? IdDepartment,
-    string Hours,
-    string Latitude,
-    string Longitude,
-    string  WhatsappNumber,
+    string? Hours,
+    string? Latitude,
+    string? Longitude,
+    string?  WhatsappNumber,
     IReadOnlyList<Guid> AssignedUserIds,
     decimal InitialBalance
 ): IRequest<Guid>;

@@ -7,7 +7,7 @@ namespace SisInventarios.Application.UseCases.PaymentMethods.CreatePaymentMethod
 public sealed record CreatePaymentMethodCommand(
     Guid BusinessId,
     string Name,
-    string Description,
+    string? Description,
     bool HasQuotas,
     bool IsEfectivo,
     IReadOnlyList<PaymentQuotaInput> Quotas) : IRequest<Unit>;

@@ -4,6 +4,6 @@ namespace SisInventarios.Application.UseCases.Screens.CreateScreen;
 
 public sealed record CreateScreenCommand(
     string Name,
-    string Description,
+    string? Description,
     string ButtonName
 ) : IRequest<Unit>;

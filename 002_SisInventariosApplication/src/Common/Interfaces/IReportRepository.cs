@@ -1,0 +1,9 @@
+using SisInventarios.Application.DTOs.Reports;
+
+namespace SisInventarios.Application.Common.Interfaces;
+
+public interface IReportRepository
+{
+    Task<InventoryReportDto> GetInventoryReportAsync(Guid businessId, Guid? branchOfficeId, Guid? categoryId, Guid? productStatusId,
+        IReadOnlyCollection<Guid>? allowedBranchIds, CancellationToken ct = default);
+}

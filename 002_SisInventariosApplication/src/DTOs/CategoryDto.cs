@@ -1,0 +1,6 @@
+namespace SisInventarios.Application.DTOs;
+
+public sealed record CategoryDto(
+    Guid Id,
+    string Name,
+    string? Description);

@@ -1,0 +1,6 @@
+namespace SisInventarios.Application.DTOs;
+
+public sealed record DepartmentDto(
+    Guid Id,
+    string Code,
+    string Name);

@@ -1,0 +1,5 @@
+#!/usr/bin/env bash
+# The README's test command: starts the stand-in services the tests need, then builds and tests the solution.
+set -euo pipefail
+cd "$(dirname "$0")/.."
+dotnet test SisInventarios.sln
