@@ -76,13 +76,12 @@ public sealed class WebAuditService : IWebAuditService
             .Take(limit)
             .Select(a => new WebAuditLogDto(
                 a.IdWebAuditLog,
+                _context.Users.Where(u => u.Id == a.UserId).Select(u => u.UserName).FirstOrDefault() ?? "",
                 a.EntityType,
-                a.EntityId,
-                a.EntityName,
-                a.Action,
+                a.EntityName ?? "",
                 a.ChangesJson,
-                a.Timestamp,
-                a.IsRolledBack
+                (int)a.Action,
+                a.Timestamp
             ))
             .ToListAsync(ct);
     }
