@@ -10,7 +10,11 @@ namespace SisInventarios.Application
         {
             var assembly = typeof(DependencyInjection).Assembly;
 
-            services.AddMediatR(cfg => cfg.RegisterServicesFromAssembly(assembly));
+            services.AddMediatR(cfg =>
+            {
+                cfg.RegisterServicesFromAssembly(assembly);
+                cfg.AddOpenBehavior(typeof(Common.ValidationBehavior<,>));
+            });
 
             services.AddValidatorsFromAssembly(assembly, ServiceLifetime.Scoped, includeInternalTypes: true);
 
