@@ -1,0 +1,41 @@
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using SisInventarios.Application.Common.Interfaces;
+using SisInventarios.Infrastructure.Data;
+using SisInventarios.Infrastructure.Data.Repositories;
+using SisInventarios.Infrastructure.Services;
+
+namespace SisInventarios.Infrastructure;
+
+public static class DependencyInjection
+{
+    public static IServiceCollection AddInfrastructure(this IServiceCollection services, IConfiguration configuration)
+    {
+        var connectionString = configuration.GetConnectionString("DefaultConnection");
+        var provider = configuration["Database:Provider"] ?? "SqlServer";
+
+        services.AddDbContext<AppDbContext>(options =>
+        {
+            if (provider.Equals("PostgreSQL", StringComparison.OrdinalIgnoreCase))
+                options.UseNpgsql(connectionString);
+            else
+                options.UseSqlServer(connectionString);
+        });
+        services.AddScoped<IUnitOfWork>(sp => sp.GetRequiredService<AppDbContext>());
+
+        services.AddSingleton<IScopedMediator, ScopedMediator>();
+
+        services.Configure<WasabiOptions>(configuration.GetSection("Wasabi"));
+        services.AddSingleton<IMediaStorageService, WasabiMediaStorageService>();
+        services.AddScoped<IImageProcessingService, SkiaImageProcessingService>();
+        services.AddScoped<IPasswordEncryptor, LegacyPasswordEncryptorAdapter>();
+        services.AddScoped<IWebAuditService, WebAuditService>();
+
+        // Repositorios (uno por línea; los que faltan se agregan acá)
+        services.AddScoped<IWebCategoryRepository, WebCategoryRepository>();
+        services.AddScoped<IWebSeoSettingsRepository, WebSeoSettingsRepository>();
+
+        return services;
+    }
+}
