@@ -6,6 +6,7 @@ using Microsoft.IdentityModel.Tokens;
 using SisInventarios.Api.Endpoints;
 using SisInventarios.Application;
 using SisInventarios.Application.Common;
+using SisInventarios.Application.Common.Interfaces;
 using SisInventarios.Infrastructure;
 using SisInventarios.Infrastructure.Data;
 using SisInventarios.Infrastructure.Services;
@@ -15,6 +16,7 @@ var config = builder.Configuration;
 
 builder.Services.AddApplication();
 builder.Services.AddInfrastructure(config);
+builder.Services.AddScoped<ICurrentUserService, CurrentUserService>();
 
 builder.Services
     .AddAuthentication(JwtBearerDefaults.AuthenticationScheme)

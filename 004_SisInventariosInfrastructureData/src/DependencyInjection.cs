@@ -2,6 +2,7 @@ using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using SisInventarios.Application.Common.Interfaces;
+using SisInventarios.Domain.Interfaces.Repositories;
 using SisInventarios.Infrastructure.Data;
 using SisInventarios.Infrastructure.Data.Repositories;
 using SisInventarios.Infrastructure.Services;
@@ -35,6 +36,8 @@ public static class DependencyInjection
         // Repositorios (uno por línea; los que faltan se agregan acá)
         services.AddScoped<IWebCategoryRepository, WebCategoryRepository>();
         services.AddScoped<IWebSeoSettingsRepository, WebSeoSettingsRepository>();
+        services.AddScoped<IUserRepository, UserRepository>();
+        services.AddScoped<IPermissionRepository, PermissionRepository>();
 
         return services;
     }

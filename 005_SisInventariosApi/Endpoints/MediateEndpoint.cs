@@ -29,7 +29,7 @@ public static class MediateEndpoint
 
             return result is null or Unit
                 ? Results.NoContent()
-                : Results.Json(result, result.GetType(), Json);
+                : Results.Json(result, Json);
         }).RequireAuthorization();
     }
 }

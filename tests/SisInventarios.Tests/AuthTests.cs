@@ -19,7 +19,7 @@ public sealed class AuthTests(ApiFactory api) : IClassFixture<ApiFactory>
         Assert.True(user.IsSysAdmin);
         var perms = await client.Send(new LoadUserPermissionsQuery(user.UserId, user.RoleId));
         Assert.NotNull(perms);
-        Assert.Contains(await client.Send(new GetUsersByBusinessQuery(ApiFactory.BusinessId)), u => u.UserName == "admin");
+        Assert.Contains(await client.Send(new GetUsersByBusinessQuery(ApiFactory.BusinessId)), u => u.Username == "admin");
     }
 
     [Fact]
