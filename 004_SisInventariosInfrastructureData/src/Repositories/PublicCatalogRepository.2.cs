@@ -38,6 +38,7 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
         }
     }
 
+#if FOREIGN_SCHEMA // WebHomeStatBoxes, WebHomeBrands and OrderIndex are another schema; GetHomeAsync is PCR.5's.
     public async Task<PublicHomeDto?> GetHomeAsync(Guid businessId, CancellationToken ct = default)
     {
         var config = await _context.WebHomeConfigs.AsNoTracking()
@@ -93,6 +94,7 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
             brands,
             slideDtos);
     }
+#endif
 
     public async Task<PublicHomeDto?> BuildHomeFromDraftAsync(Guid businessId, SisInventarios.Application.DTOs.Web.WebHomeConfigInput draft, CancellationToken ct = default)
     {
@@ -152,6 +154,7 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
             .Select(p => new PublicPageDto(p.Slug, p.Title, p.MetaTitle, p.MetaDescription, p.LongDescription, (int)p.PageType))
             .FirstOrDefaultAsync(ct);
 
+#if FOREIGN_SCHEMA // Branches, WebBranchDetails, WebBranchSocials, BranchSummaryComposer are another schema; the branch members are PCR.3's.
     public async Task<IReadOnlyList<PublicBranchDto>> GetBranchesAsync(Guid businessId, CancellationToken ct = default)
     {
         var rows = await _context.Branches.AsNoTracking()
@@ -232,7 +235,9 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
             detail?.MapEmbedUrl, detail?.MapLinkUrl, composedDescription,
             branch.ImagePath, social);
     }
+#endif
 
+#if FOREIGN_SCHEMA // repeat of PCR.4's GetFooterPagesAsync.
     public async Task<IReadOnlyList<PublicPageLinkDto>> GetFooterPagesAsync(Guid businessId, CancellationToken ct = default)
     {
         var rows = await _context.WebPages.AsNoTracking()
@@ -247,7 +252,9 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
 
         return rows.Select(p => new PublicPageLinkDto(p.Slug, p.Title!)).ToList().AsReadOnly();
     }
+#endif
 
+#if FOREIGN_SCHEMA // WebRedirect has no IsActive, ToTarget or StatusCode; GetRedirectAsync is PCR.8's.
     public async Task<PublicRedirectDto?> GetRedirectAsync(Guid businessId, string fromSlug, CancellationToken ct = default)
     {
         var row = await _context.WebRedirects.AsNoTracking()
@@ -257,6 +264,7 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
         if (row == null) return null;
         return new PublicRedirectDto(row.ToTarget, row.StatusCode);
     }
+#endif
 
     public async Task LogNotFoundAsync(Guid businessId, string path, string? referer, string? userAgent, CancellationToken ct = default)
     {
@@ -272,6 +280,7 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
         await _context.SaveChangesAsync(ct);
     }
 
+#if FOREIGN_SCHEMA // MetaKeywords, BasePrice, Category, AliasSlugs, WebProductImages, WebVariants... are another schema; GetProductBySlugAsync is PCR.6's.
     public async Task<PublicProductDetailDto?> GetProductBySlugAsync(Guid businessId, string slug, CancellationToken ct = default)
     {
         // Two lookups: primary by slug; fallback for AliasSlugs comparing in-memory.
@@ -462,7 +471,9 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
             appearance,
             dynamicOffer);
     }
+#endif
 
+#if FOREIGN_SCHEMA // repeat of the primary file's FlatRow (same fields).
     private sealed class FlatRow
     {
         public string? CategoryName;
@@ -484,4 +495,5 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
         public string Name = "";
         public string CategorySlug = "";
     }
+#endif
 }

@@ -24,7 +24,7 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
         return list.AsReadOnly();
     }
 
-    public async Task<PublicBranchDetailDto?> GetBranchAsync(Guid businessId, Guid branchId, CancellationToken ct)
+    public async Task<PublicBranchDetailDto?> GetBranchByIdAsync(Guid businessId, Guid branchId, CancellationToken ct)
     {
         var row = await _context.BranchOffices
             .AsNoTracking()
@@ -68,6 +68,7 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
             urls.AsReadOnly());
     }
 
+#if FOREIGN_SCHEMA // Badges and the core-category PublicCategoryDto are another schema; GetBadgesAsync is the primary's, GetCategoriesAsync PCR.4's.
     public async Task<IReadOnlyList<PublicBadgeDto>> GetBadgesAsync(Guid businessId, CancellationToken ct)
     {
         var list = await _context.Badges
@@ -94,4 +95,5 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
             .ToListAsync(ct);
         return list.AsReadOnly();
     }
+#endif
 }

@@ -15,7 +15,8 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
         {
             try
             {
-                List<PublicStatBox> parsed = System.Text.Json.JsonSerializer.Deserialize<List<PublicStatBox>>(config.StatBoxes);
+                List<PublicStatBox> parsed = System.Text.Json.JsonSerializer.Deserialize<List<PublicStatBox>>(config.StatBoxes,
+                    new System.Text.Json.JsonSerializerOptions { PropertyNameCaseInsensitive = true });
                 if (parsed != null)
                 {
                     statBoxes.AddRange(parsed.Where(s => !string.IsNullOrWhiteSpace(s.Value)));
@@ -57,5 +58,13 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
         return new PublicHomeDto(config?.HeroEyebrow, config?.HeroTitle, config?.HeroDescription, config?.HeroCtaLabel,
             config?.HeroCtaUrl, config?.HeroBackgroundImagePath, config?.HeroIconKey, statBoxes.AsReadOnly(),
             config?.BrandsEnabled ?? false, config?.BrandsTitle, brands.AsReadOnly(), slideDtos.AsReadOnly());
+    }
+
+    private static PublicSlideDto MapSlide(WebHomeSlide s, Dictionary<Guid, string> slugById)
+    {
+        string? linkUrl = s.LinkUrl;
+        if (s.WebProductId.HasValue && slugById.TryGetValue(s.WebProductId.Value, out var slug) && !string.IsNullOrWhiteSpace(slug))
+            linkUrl = $"/producto/{slug}";
+        return new PublicSlideDto(s.ImagePath, s.Title, s.Subtitle, s.CtaLabel, linkUrl);
     }
 }

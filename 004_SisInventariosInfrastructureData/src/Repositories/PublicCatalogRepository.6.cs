@@ -7,7 +7,7 @@ namespace SisInventarios.Infrastructure.Data.Repositories;
 
 public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
 {
-    public async Task<PublicProductDetailDto?> GetDetailAsync(Guid businessId, string slug, CancellationToken ct)
+    public async Task<PublicProductDetailDto?> GetProductBySlugAsync(Guid businessId, string slug, CancellationToken ct)
     {
         var now = DateTime.Now;
         var row = await ToFlat(VisibleProducts(businessId).Where(p => p.Slug == slug)).FirstOrDefaultAsync(ct);
@@ -29,11 +29,7 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
                 : VisibleProducts(businessId).Where(x => x.IdWebCategory == extra.IdWebCategory && x.Slug != slug).Take(4)))
             .ToListAsync(ct);
 
-        var related = relRows.Select(r =>
-        {
-            var (pr, cr, ho, _) = ComputePrice(r, now);
-            return new PublicProductCardDto(r.Slug, r.Name, pr, cr, r.StockWeb, r.BadgeName, r.BadgeColor, r.BadgeText, null, ho);
-        }).ToList();
+        var related = relRows.Select(r => MapCard(r, now)).ToList();
 
         return new PublicProductDetailDto(row.Slug, row.Name, row.CategorySlug, row.CategoryName, row.CategoryColor, row.CategoryIcon, row.Slogan,
             extra.ShortDescription, extra.LongDescription, price, crossed, hasOffer, pct,

@@ -2,26 +2,25 @@ using Microsoft.EntityFrameworkCore;
 using SisInventarios.Application.Common.Interfaces;
 using SisInventarios.Application.DTOs.Public;
 using SisInventarios.Domain.Enums;
-using SisInventarios.Domain.ValueObjects;
-using SisInventarios.Infrastructure.Data.Context;
+using SisInventarios.Application.Common;
 using SisInventarios.Infrastructure.Data.Entities;
 
 namespace SisInventarios.Infrastructure.Data.Repositories;
 
 public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
 {
-    public async Task<PagedResult<PublicProductCardDto>> ListAsync(
+    public async Task<PagedResult<PublicProductCardDto>> GetProductsAsync(
         Guid businessId,
-        int page,
-        int pageSize,
         string? categorySlug,
-        bool onlyOffers,
         string? search,
-        string? badgeSlug,
+        bool onlyOffers,
+        string sort,
         decimal? minPrice,
         decimal? maxPrice,
         bool inStock,
-        string sort,
+        string? badgeSlug,
+        int page,
+        int pageSize,
         CancellationToken ct)
     {
         var now = DateTime.Now;
@@ -37,7 +36,7 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
                 .Where(b => b.IdBussines == businessId && b.IsActive)
                 .Select(b => new { b.IdWebBadge, b.Name })
                 .ToListAsync(ct);
-            var idBadge = match.FirstOrDefault(b => BadgeSlug.Slugify(b.Name) == slug)?.IdWebBadge;
+            var idBadge = match.FirstOrDefault(b => Slugifier.Slugify(b.Name) == slug)?.IdWebBadge;
             if (idBadge == null)
                 return new PagedResult<PublicProductCardDto>(Array.Empty<PublicProductCardDto>(), page, pageSize, 0);
             q = q.Where(p => p.IdWebBadge == idBadge);
@@ -85,6 +84,6 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
         var rows = await ToFlat(ordered.ThenBy(x => x.P.Slug).Skip((page - 1) * pageSize).Take(pageSize).Select(x => x.P))
             .ToListAsync(ct);
 
-        return new PagedResult<PublicProductCardDto>(rows.Select(MapCard).ToList().AsReadOnly(), page, pageSize, total);
+        return new PagedResult<PublicProductCardDto>(rows.Select(r => MapCard(r, now)).ToList().AsReadOnly(), page, pageSize, total);
     }
 }

@@ -10,7 +10,7 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
 {
     // ─── Settings ─────────────────────────────────────────────────────────────
 
-    public async Task<PublicSettingsDto?> GetSettingsByBusinessIdAsync(Guid businessId, CancellationToken ct)
+    public async Task<PublicSettingsDto?> GetSettingsAsync(Guid businessId, CancellationToken ct)
     {
         return await _context.WebSeoSettings
             .AsNoTracking()
@@ -45,7 +45,7 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
 
     // ─── Redirects ────────────────────────────────────────────────────────────
 
-    public async Task<PublicRedirectDto?> GetRedirectByFromSlugAsync(Guid businessId, string fromSlug, CancellationToken ct)
+    public async Task<PublicRedirectDto?> GetRedirectAsync(Guid businessId, string fromSlug, CancellationToken ct)
     {
         return await _context.WebRedirects
             .AsNoTracking()
@@ -55,6 +55,7 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
             .FirstOrDefaultAsync(ct);
     }
 
+#if FOREIGN_SCHEMA // ProductEntity, ProductTypes, StatusProduct, FlagSelectBussines and initializers on positional records are another schema.
     // ─── Products ─────────────────────────────────────────────────────────────
 
     public async Task<PagedResult<PublicProductCardDto>> GetProductsPageAsync(Guid businessId, Guid? categoryId, int page, int pageSize, CancellationToken ct)
@@ -217,4 +218,5 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
 
         return roots;
     }
+#endif
 }

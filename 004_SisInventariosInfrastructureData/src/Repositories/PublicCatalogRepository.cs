@@ -1,11 +1,12 @@
 using Microsoft.EntityFrameworkCore;
 using SisInventarios.Application.Common.Interfaces;
+using SisInventarios.Application.Common;
 using SisInventarios.Application.DTOs.Public;
 using SisInventarios.Infrastructure.Data.Entities;
 
 namespace SisInventarios.Infrastructure.Data.Repositories;
 
-public sealed class PublicCatalogRepository : IPublicCatalogRepository
+public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
 {
     private readonly AppDbContext _context;
 
@@ -115,6 +116,7 @@ public sealed class PublicCatalogRepository : IPublicCatalogRepository
         return (basePrice, null, false, 0);
     }
 
+#if FOREIGN_SCHEMA // WebCategory has no Subtitle and PublicCategoryDto takes nine fields; GetCategoriesAsync is PCR.4's.
     public async Task<IReadOnlyList<PublicCategoryDto>> GetCategoriesAsync(
         Guid businessId, CancellationToken ct = default)
     {
@@ -134,7 +136,9 @@ public sealed class PublicCatalogRepository : IPublicCatalogRepository
 
         return rows;
     }
+#endif
 
+#if FOREIGN_SCHEMA // Product has no Alias1/Alias2, WebBadge no Slug, WebProduct no CreatedAt, the card no Stock; GetProductsAsync is PCR.7's.
     public async Task<PagedResult<PublicProductCardDto>> GetProductsAsync(
         Guid businessId,
         string? categorySlug,
@@ -227,7 +231,9 @@ public sealed class PublicCatalogRepository : IPublicCatalogRepository
 
         return new PagedResult<PublicProductCardDto>(paged, total, page, pageSize);
     }
+#endif
 
+#if FOREIGN_SCHEMA // WebBadge has no Slug, BadgeType or IconKey; PublicBadgeDto takes five other fields.
     public async Task<IReadOnlyList<PublicBadgeDto>> GetBadgesAsync(
         Guid businessId, CancellationToken ct = default)
     {
@@ -246,6 +252,18 @@ public sealed class PublicCatalogRepository : IPublicCatalogRepository
             .ToListAsync(ct);
 
         return list;
+    }
+#endif
+
+    public async Task<IReadOnlyList<PublicBadgeDto>> GetBadgesAsync(
+        Guid businessId, CancellationToken ct = default)
+    {
+        return await _context.WebBadges
+            .AsNoTracking()
+            .Where(b => b.IdBussines == businessId && b.IsActive)
+            .OrderBy(b => b.SortOrder)
+            .Select(b => new PublicBadgeDto(b.Name, b.ColorHex, b.TextColorHex, Slugifier.Slugify(b.Name), b.SortOrder))
+            .ToListAsync(ct);
     }
 
     public async Task<IReadOnlyList<PublicProductCardDto>> GetFeaturedAsync(
@@ -268,6 +286,7 @@ public sealed class PublicCatalogRepository : IPublicCatalogRepository
             .AsReadOnly();
     }
 
+#if FOREIGN_SCHEMA // BusinessWebSettings is no entity of this model; GetSettingsAsync is PCR.8's.
     public async Task<PublicSettingsDto?> GetSettingsAsync(
         Guid businessId, CancellationToken ct = default)
     {
@@ -293,6 +312,7 @@ public sealed class PublicCatalogRepository : IPublicCatalogRepository
 
         return s;
     }
+#endif
 
     private class FlatRow
     {
