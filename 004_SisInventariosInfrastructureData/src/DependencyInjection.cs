@@ -38,6 +38,7 @@ public static class DependencyInjection
         services.AddScoped<IWebSeoSettingsRepository, WebSeoSettingsRepository>();
         services.AddScoped<IUserRepository, UserRepository>();
         services.AddScoped<IPermissionRepository, PermissionRepository>();
+        services.AddScoped<IPublicCatalogRepository, PublicCatalogRepository>();
 
         return services;
     }
