@@ -2,4 +2,5 @@
 # The README's test command: starts the stand-in services the tests need, then builds and tests the solution.
 set -euo pipefail
 cd "$(dirname "$0")/.."
+bash stubs/services.sh
 dotnet test SisInventarios.sln
