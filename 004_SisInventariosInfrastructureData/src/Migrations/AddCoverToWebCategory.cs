@@ -6,8 +6,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace SisInventarios.Infrastructure.Data.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(AppDbContext))]
-    [Migration("20260729213331_AddCoverToWebCategory")]
     public partial class AddCoverToWebCategory : Migration
     {
         /// <inheritdoc />

@@ -2,13 +2,102 @@
 
 using System;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace SisInventarios.Infrastructure.Data.Migrations
 {
     /// <inheritdoc />
+    [DbContext(typeof(AppDbContext))]
+    [Migration("20260625000000_AddWebHomeSlideTable")]
     public partial class AddWebHomeSlideTable : Migration
     {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.DropTable(
+                name: "web_vpn_peer",
+                schema: "Us3r_1nv3ntory");
+
+            migrationBuilder.CreateTable(
+                name: "web_home_slide",
+                schema: "Us3r_1nv3ntory",
+                columns: table => new
+                {
+                    ID_web_home_slide = table.Column<Guid>(type: "uniqueidentifier", nullable: false),
+                    ID_bussines = table.Column<Guid>(type: "uniqueidentifier", nullable: false),
+                    create_date = table.Column<DateTime>(type: "datetime2", nullable: false),
+                    cta_label = table.Column<string>(type: "nvarchar(80)", maxLength: 80, nullable: true),
+                    image_path = table.Column<string>(type: "nvarchar(500)", maxLength: 500, nullable: false),
+                    is_active = table.Column<bool>(type: "bit", nullable: false),
+                    link_url = table.Column<string>(type: "nvarchar(500)", maxLength: 500, nullable: true),
+                    sort_order = table.Column<int>(type: "int", nullable: false),
+                    subtitle = table.Column<string>(type: "nvarchar(300)", maxLength: 300, nullable: true),
+                    title = table.Column<string>(type: "nvarchar(200)", maxLength: 200, nullable: true),
+                    update_date = table.Column<DateTime>(type: "datetime2", nullable: true),
+                    ID_web_product = table.Column<Guid>(type: "uniqueidentifier", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_web_home_slide", x => x.ID_web_home_slide);
+                    table.ForeignKey(
+                        name: "FK_web_home_slide_business_ID_bussines",
+                        column: x => x.ID_bussines,
+                        principalSchema: "Us3r_1nv3ntory",
+                        principalTable: "business",
+                        principalColumn: "ID_bussines");
+                });
+
+            migrationBuilder.CreateIndex(
+                name: "IX_web_home_slide_ID_bussines",
+                schema: "Us3r_1nv3ntory",
+                table: "web_home_slide",
+                column: "ID_bussines");
+        }
+
+        /// <inheritdoc />
+        protected override void Down(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.DropTable(
+                name: "web_home_slide",
+                schema: "Us3r_1nv3ntory");
+
+            migrationBuilder.CreateTable(
+                name: "web_vpn_peer",
+                schema: "Us3r_1nv3ntory",
+                columns: table => new
+                {
+                    ID_web_vpn_peer = table.Column<Guid>(type: "uniqueidentifier", nullable: false),
+                    ID_bussines = table.Column<Guid>(type: "uniqueidentifier", nullable: false),
+                    assigned_to = table.Column<string>(type: "nvarchar(150)", maxLength: 150, nullable: true),
+                    create_date = table.Column<DateTime>(type: "datetime2", nullable: false),
+                    created_by = table.Column<Guid>(type: "uniqueidentifier", nullable: true),
+                    ip_address = table.Column<string>(type: "nvarchar(45)", maxLength: 45, nullable: false),
+                    is_active = table.Column<bool>(type: "bit", nullable: false),
+                    name = table.Column<string>(type: "nvarchar(100)", maxLength: 100, nullable: false),
+                    public_key = table.Column<string>(type: "nvarchar(64)", maxLength: 64, nullable: false),
+                    reason = table.Column<string>(type: "nvarchar(300)", maxLength: 300, nullable: true),
+                    update_date = table.Column<DateTime>(type: "datetime2", nullable: true),
+                    updated_by = table.Column<Guid>(type: "uniqueidentifier", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_web_vpn_peer", x => x.ID_web_vpn_peer);
+                    table.ForeignKey(
+                        name: "FK_web_vpn_peer_business_ID_bussines",
+                        column: x => x.ID_bussines,
+                        principalSchema: "Us3r_1nv3ntory",
+                        principalTable: "business",
+                        principalColumn: "ID_bussines");
+                });
+
+            migrationBuilder.CreateIndex(
+                name: "IX_web_vpn_peer_ID_bussines",
+                schema: "Us3r_1nv3ntory",
+                table: "web_vpn_peer",
+                column: "ID_bussines");
+        }
+
         /// <inheritdoc />
         protected override void BuildTargetModel(ModelBuilder modelBuilder)
         {

@@ -9,6 +9,8 @@ using SisInventarios.Infrastructure.Data;
 
 namespace SisInventarios.Infrastructure.Data.Migrations
 {
+    [DbContext(typeof(AppDbContext))]
+    [Migration("20260501000000_AddWebPortalTables")]
     public partial class AddWebPortalTables : Migration
     {
         /// <inheritdoc />

@@ -1518,6 +1518,10 @@ namespace SisInventarios.Infrastructure.Data.Migrations
                         .HasColumnType("bit")
                         .HasColumnName("view_inventory_branch");
 
+                    b.Property<bool?>("ViewInvestedValue")
+                        .HasColumnType("bit")
+                        .HasColumnName("view_invested_value");
+
                     b.Property<bool?>("ViewSalesBranch")
                         .HasColumnType("bit")
                         .HasColumnName("view_sales_branch");
