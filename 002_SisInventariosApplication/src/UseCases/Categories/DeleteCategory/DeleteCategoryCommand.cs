@@ -1,0 +1,5 @@
+using MediatR;
+
+namespace SisInventarios.Application.UseCases.Categories.DeleteCategory;
+
+public sealed record DeleteCategoryCommand(Guid Id) : IRequest<Unit>;
