@@ -43,6 +43,11 @@ public static class DependencyInjection
         services.AddScoped<IUserRepository, UserRepository>();
         services.AddScoped<IPermissionRepository, PermissionRepository>();
         services.AddScoped<IPublicCatalogRepository, PublicCatalogRepository>();
+        services.AddScoped<ICategoryRepository, CategoryRepository>();
+        services.AddScoped<IProductStatusRepository, ProductStatusRepository>();
+        services.AddScoped<IProductRepository, ProductRepository>();
+        services.AddScoped<IComboRepository, ComboRepository>();
+        services.AddScoped<IPaymentMethodRepository, PaymentMethodRepository>();
 
         return services;
     }
