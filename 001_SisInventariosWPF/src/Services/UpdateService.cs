@@ -10,12 +10,6 @@ namespace SisInventarios.WPF.Services
 
     public record UpdateAvailableInfo(string Version, bool IsMandatory);
 
-    public interface IUpdateService
-    {
-        Task<UpdateAvailableInfo?> CheckForUpdatesAsync();
-        Task ApplyAndRestartAsync(UpdateAvailableInfo update, IProgress<int>? progress = null);
-    }
-
     public sealed class VelopackUpdateService : IUpdateService
     {
         private readonly UpdateManager? _manager;

@@ -21,7 +21,7 @@ using Wpf.Ui.Controls;
 namespace SisInventarios.WPF.ViewModels.BranchOffices;
 
 public partial class BranchOfficeListViewModel : ObservableObject,
-    SisInventarios.WPF.Services.Navigation.INavigationTarget
+    SisInventarios.WPF.ViewModels.INavigationTarget
 {
     // ── Source collection ──────────────────────────────────
 

@@ -96,7 +96,7 @@ public partial class MainViewModel : ObservableObject
             Section: "Solicitudes"),
         new DashboardModule("ManageRequests", "Administrar Solicitudes",
             "Asignar y enviar",
-            "#6C3483", SymbolRegular.MailArrowRight24,
+            "#6C3483", SymbolRegular.MailInboxArrowRight24,
             ["btn_administrar_solicitudes"],
             Section: "Solicitudes"),
         new DashboardModule("SmallBox", "Caja Chica", "Ingresos y egresos",
@@ -114,7 +114,7 @@ public partial class MainViewModel : ObservableObject
             "#525252", SymbolRegular.Star24, ["barButtonItem8"],
             Section: "Configuración"),
         new DashboardModule("PaymentMethods", "Formas de Pago", "Medios de cobro y cuotas",
-            "#B1380B", SymbolRegular.PaymentGlobe24, ["barButtonItem17"],
+            "#B1380B", SymbolRegular.Payment24, ["barButtonItem17"],
             Section: "Configuración"),
         new DashboardModule("PriceConfig", "Precios Generales", "Edición masiva de precios",
             "#D4A017", SymbolRegular.MoneySettings24, ["barButtonItem16"],
@@ -147,7 +147,7 @@ public partial class MainViewModel : ObservableObject
             "#0078D4", SymbolRegular.DocumentText24, ["web_paginas"],
             Section: "Portal Web"),
         new DashboardModule("WebSeo", "SEO del Portal", "Buscadores, contacto y redes (admin)",
-            "#0078D4", SymbolRegular.Travel24, ["web_seo"],
+            "#0078D4", SymbolRegular.Globe24, ["web_seo"],
             Section: "Portal Web"),
         new DashboardModule("Web404", "URLs Rotas", "Enlaces no encontrados en el portal",
             "#0078D4", SymbolRegular.LinkDismiss24, ["web_auditoria"],
@@ -570,7 +570,7 @@ public partial class MainViewModel : ObservableObject
                         ? "Una sucursal creó una solicitud. Hay 1 por asignar."
                         : $"Una sucursal creó una solicitud. Hay {result.ToAssign} por asignar.",
                     ControlAppearance.Caution,
-                    new SymbolIcon(SymbolRegular.MailArrowRight24, 14),
+                    new SymbolIcon(SymbolRegular.MailInboxArrowRight24, 14),
                     TimeSpan.FromSeconds(6));
             }
 

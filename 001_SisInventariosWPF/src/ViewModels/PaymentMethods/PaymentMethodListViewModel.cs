@@ -15,7 +15,6 @@ using SisInventarios.Application.Common.Interfaces;
 using SisInventarios.Application.DTOs;
 using SisInventarios.Application.UseCases.PaymentMethods.DeletePaymentMethod;
 using SisInventarios.Application.UseCases.PaymentMethods.GetAllPaymentMethods;
-using SisInventarios.WPF.Navigation;
 using Wpf.Ui;
 using Wpf.Ui.Controls;
 

@@ -204,7 +204,7 @@ public partial class RoleListViewModel : ObservableObject, INavigationTarget
         // and drops the instance.
         PermissionsViewModel = new RolePermissionsViewModel(
             _mediator, _snackbar, role.Id, role.Name,
-            onClose: OnPermissionsClosed);
+            onBack: OnPermissionsClosed);
         IsPermissionsVisible = true;
     }
 

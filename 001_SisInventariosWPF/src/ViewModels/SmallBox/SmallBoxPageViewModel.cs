@@ -3,7 +3,6 @@ using CommunityToolkit.Mvvm.Input;
 using SisInventarios.Application.Common.Interfaces;
 using SisInventarios.Application.DTOs;
 using SisInventarios.Application.UseCases.BranchOffices.GetAllBranchOffices;
-using SisInventarios.WPF.Navigation;
 using SisInventarios.WPF.ViewModels.BranchOffices;
 using System.Collections.ObjectModel;
 

@@ -5,12 +5,6 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using MediatR;
-using SisInventarios.Application.DTOs.Requests;
-using SisInventarios.Application.DTOs.Responses;
-using SisInventarios.Application.Features.Auth.Commands;
-using SisInventarios.Application.Features.BranchOffices.Queries;
-using SisInventarios.Application.Features.Users.Commands;
-using SisInventarios.Application.Features.Users.Queries;
 
 namespace SisInventarios.WPF.ViewModels.Users;
 

@@ -1,4 +1,3 @@
-using SisInventarios.Application.DTOs.PaymentMethods;
 
 namespace SisInventarios.WPF.Views.PaymentMethods;
 

@@ -1,4 +1,3 @@
-using SisInventarios.Application.DTOs.Permission;
 
 namespace SisInventarios.WPF.Views.Permissions;
 

@@ -1,4 +1,3 @@
-using SisInventarios.Application.DTOs.ProductStatuses;
 
 namespace SisInventarios.WPF.Views.ProductStatuses;
 

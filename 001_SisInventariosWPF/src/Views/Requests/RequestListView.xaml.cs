@@ -1,5 +1,4 @@
 using SisInventarios.Application.DTOs;
-using SisInventarios.Application.DTOs.Requests;
 using SisInventarios.WPF.ViewModels.Requests;
 using System.Windows;
 using System.Windows.Input;

@@ -1,4 +1,3 @@
-using SisInventarios.Application.DTOs.Roles;
 
 namespace SisInventarios.WPF.Views.Roles;
 

@@ -1,0 +1,73 @@
+/*
+ * Start of the client. Main runs Velopack's startup hook first (it may apply an update and exit), then builds a
+ * Generic Host over appsettings.json beside the executable, registers the services, view models and windows, and
+ * runs the WPF application, which applies the initial (dark) theme and shows the login window.
+ */
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
+using SisInventarios.Application.Common;
+using SisInventarios.Application.Common.Interfaces;
+using SisInventarios.WPF.Converters;
+using SisInventarios.WPF.Services;
+using SisInventarios.WPF.ViewModels.Auth;
+using SisInventarios.WPF.Views.Auth;
+using Velopack;
+using Wpf.Ui;
+using Wpf.Ui.Appearance;
+
+namespace SisInventarios.WPF;
+
+public partial class App : System.Windows.Application
+{
+    private readonly IServiceProvider _services;
+
+    private App(IServiceProvider services) => _services = services;
+
+    [STAThread]
+    public static void Main(string[] args)
+    {
+        VelopackApp.Build().Run();
+
+        var builder = Host.CreateApplicationBuilder(new HostApplicationBuilderSettings
+        {
+            Args = args,
+            ContentRootPath = AppContext.BaseDirectory,
+        });
+        ConfigureServices(builder.Services, builder.Configuration);
+
+        using var host = builder.Build();
+        host.Start();
+
+        MediaThumbConverter.ApiBase = builder.Configuration["Api:BaseUrl"]?.TrimEnd('/') ?? "";
+
+        var app = new App(host.Services);
+        app.InitializeComponent();
+        app.Run();
+
+        host.StopAsync().GetAwaiter().GetResult();
+    }
+
+    private static void ConfigureServices(IServiceCollection services, IConfiguration configuration)
+    {
+        // One HttpClient and one mediator for the whole session: the mediator keeps the token of the login.
+        services.AddSingleton(new HttpClient { BaseAddress = new Uri(configuration["Api:BaseUrl"]!) });
+        services.AddSingleton<IScopedMediator, HttpScopedMediator>();
+        services.AddSingleton<ICurrentUserService, CurrentUserService>();
+        services.AddSingleton<IUpdateService, VelopackUpdateService>();
+        services.AddSingleton<ISnackbarService, SnackbarService>();
+        services.AddSingleton<IThemeService, ThemeService>();
+
+        // Windows and view models are transient: they are resolved again after each logout and login.
+        services.AddTransient<LoginWindow>();
+        services.AddTransient<LoginViewModel>();
+        // pending: later issues — MainWindow, MainViewModel and the screens' view models.
+    }
+
+    protected override void OnStartup(System.Windows.StartupEventArgs e)
+    {
+        base.OnStartup(e);
+        _services.GetRequiredService<IThemeService>().SetTheme(ApplicationTheme.Dark);
+        _services.GetRequiredService<LoginWindow>().Show();
+    }
+}
