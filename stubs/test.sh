@@ -3,4 +3,5 @@
 set -euo pipefail
 cd "$(dirname "$0")/.."
 bash stubs/services.sh
-dotnet test SisInventarios.sln
+dotnet build SisInventarios.sln
+dotnet test SisInventarios.sln --no-build
