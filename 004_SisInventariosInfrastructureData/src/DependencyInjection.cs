@@ -16,6 +16,10 @@ public static class DependencyInjection
         var connectionString = configuration.GetConnectionString("DefaultConnection");
         var provider = configuration["Database:Provider"] ?? "SqlServer";
 
+        // El código guarda DateTime.Now (hora local, como en SQL Server): en PostgreSQL, timestamp sin zona.
+        if (provider.Equals("PostgreSQL", StringComparison.OrdinalIgnoreCase))
+            AppContext.SetSwitch("Npgsql.EnableLegacyTimestampBehavior", true);
+
         services.AddDbContext<AppDbContext>(options =>
         {
             if (provider.Equals("PostgreSQL", StringComparison.OrdinalIgnoreCase))
@@ -39,6 +43,8 @@ public static class DependencyInjection
         services.AddScoped<IUserRepository, UserRepository>();
         services.AddScoped<IPermissionRepository, PermissionRepository>();
         services.AddScoped<IPublicCatalogRepository, PublicCatalogRepository>();
+        services.AddScoped<IWebProductRepository, WebProductRepository>();
+        services.AddScoped<IWebBadgeRepository, WebBadgeRepository>();
 
         return services;
     }

@@ -118,7 +118,7 @@ namespace SisInventarios.WPF.ViewModels.WebPortal
             {
                 if (_currentUser.BusinessId is not Guid businessId) return;
                 var items = await _mediator.Send(
-                    new GetAllWebProductsQuery(businessId, AreaId: null));
+                    new GetAllWebProductsQuery(businessId, WebCategoryId: null));
 
                 _source.Clear();
                 foreach (var p in items) _source.Add(p);
