@@ -48,6 +48,8 @@ public static class DependencyInjection
         services.AddScoped<IProductRepository, ProductRepository>();
         services.AddScoped<IComboRepository, ComboRepository>();
         services.AddScoped<IPaymentMethodRepository, PaymentMethodRepository>();
+        services.AddScoped<IWebProductRepository, WebProductRepository>();
+        services.AddScoped<IWebBadgeRepository, WebBadgeRepository>();
 
         return services;
     }
