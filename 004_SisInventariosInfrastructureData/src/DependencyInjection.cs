@@ -15,6 +15,9 @@ public static class DependencyInjection
     {
         var connectionString = configuration.GetConnectionString("DefaultConnection");
         var provider = configuration["Database:Provider"] ?? "SqlServer";
+        // PostgreSQL (stand-in de SQL Server): fechas locales (DateTime.Now) como en SQL Server.
+        if (provider.Equals("PostgreSQL", StringComparison.OrdinalIgnoreCase))
+            AppContext.SetSwitch("Npgsql.EnableLegacyTimestampBehavior", true);
 
         services.AddDbContext<AppDbContext>(options =>
         {
@@ -39,6 +42,9 @@ public static class DependencyInjection
         services.AddScoped<IUserRepository, UserRepository>();
         services.AddScoped<IPermissionRepository, PermissionRepository>();
         services.AddScoped<IPublicCatalogRepository, PublicCatalogRepository>();
+        services.AddScoped<IRoleRepository, RoleRepository>();
+        services.AddScoped<IScreenRepository, ScreenRepository>();
+        services.AddScoped<IPermissionCrudRepository, PermissionCrudRepository>();
 
         return services;
     }

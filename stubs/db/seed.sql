@@ -41,3 +41,8 @@ VALUES ('55555555-5555-5555-5555-000000000001', '11111111-1111-1111-1111-1111111
        ('55555555-5555-5555-5555-000000000002', '11111111-1111-1111-1111-111111111111', 'Tarjeta',
         'Pago con tarjeta', false, false, true, now())
 ON CONFLICT DO NOTHING;
+
+-- Permission type: a new screen (CreateScreenCommand) takes the first active type (IScreenRepository.CreateAsync).
+INSERT INTO "Us3r_1nv3ntory"."type_permission" ("ID_type_permission", "name", "descrption", "state")
+VALUES ('66666666-6666-6666-6666-000000000001', 'Pantallas', 'Pantallas del sistema', true)
+ON CONFLICT DO NOTHING;

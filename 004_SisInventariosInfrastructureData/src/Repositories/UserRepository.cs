@@ -32,4 +32,19 @@ public sealed class UserRepository : IUserRepository
             .Where(u => u.BusinessId == businessId && u.State != false)
             .OrderBy(u => u.UserName)
             .ToListAsync(ct);
+
+    public async Task AddAsync(User user, CancellationToken ct = default)
+        => await _context.Users.AddAsync(user, ct);
+
+    // Sucursales del usuario (branch_office_user): se reemplazan por las indicadas; se guarda con IUnitOfWork.
+    public async Task ReplaceBranchOfficesAsync(Guid userId, IReadOnlyList<Guid> branchOfficeIds, CancellationToken ct = default)
+    {
+        _context.BranchOfficeUsers.RemoveRange(
+            await _context.BranchOfficeUsers.Where(b => b.IdUser == userId).ToListAsync(ct));
+        foreach (var id in branchOfficeIds.Distinct())
+            _context.BranchOfficeUsers.Add(new Entities.BranchOfficeUser
+            {
+                IdBranchOfficeUser = Guid.NewGuid(), IdBranchOffice = id, IdUser = userId, CreateDate = DateTime.Now, State = true
+            });
+    }
 }

@@ -9,4 +9,5 @@ public interface IPermissionCrudRepository
     Task CreateAsync(Guid screenId, string name, string? description, string buttonName, CancellationToken ct = default);
     Task UpdateAsync(Guid id, string name, string? description, string buttonName, CancellationToken ct = default);
     Task DeleteAsync(Guid id, CancellationToken ct = default);
+    Task<Guid?> GetScreenIdAsync(Guid id, CancellationToken ct = default);
 }

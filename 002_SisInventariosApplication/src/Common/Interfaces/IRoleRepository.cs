@@ -12,4 +12,9 @@ public interface IRoleRepository
     Task UnassignScreenAsync(Guid roleId, Guid screenId, CancellationToken ct = default);
     Task<IReadOnlyList<ButtonAssignmentDto>> GetButtonAssignmentsAsync(Guid roleId, Guid screenId, CancellationToken ct = default);
     Task UnassignButtonAsync(Guid roleId, Guid buttonId, CancellationToken ct = default);
+    Task CreateAsync(Guid businessId, string name, string description, bool deleteSales, bool viewInventoryBranch, bool viewSalesBranch,
+        bool viewInvestedValue, CancellationToken ct = default);
+    Task DeleteAsync(Guid id, CancellationToken ct = default);
+    Task AssignScreenAsync(Guid roleId, Guid screenId, CancellationToken ct = default);
+    Task AssignButtonAsync(Guid roleId, Guid buttonId, CancellationToken ct = default);
 }

@@ -1,0 +1,5 @@
+using MediatR;
+
+namespace SisInventarios.Application.UseCases.Permissions.DeletePermission;
+
+public sealed record DeletePermissionCommand(Guid Id) : IRequest<Unit>;

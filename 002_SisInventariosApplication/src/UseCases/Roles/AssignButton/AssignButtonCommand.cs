@@ -1,0 +1,5 @@
+using MediatR;
+
+namespace SisInventarios.Application.UseCases.Roles.AssignButton;
+
+public sealed record AssignButtonCommand(Guid RoleId, Guid ButtonId) : IRequest<Unit>;

@@ -1,0 +1,5 @@
+using MediatR;
+
+namespace SisInventarios.Application.UseCases.Roles.DeleteRole;
+
+public sealed record DeleteRoleCommand(Guid Id) : IRequest<Unit>;
