@@ -15,7 +15,6 @@ public static class DependencyInjection
     {
         var connectionString = configuration.GetConnectionString("DefaultConnection");
         var provider = configuration["Database:Provider"] ?? "SqlServer";
-
         services.AddDbContext<AppDbContext>(options =>
         {
             if (provider.Equals("PostgreSQL", StringComparison.OrdinalIgnoreCase))
@@ -50,6 +49,9 @@ public static class DependencyInjection
         services.AddScoped<IPaymentMethodRepository, PaymentMethodRepository>();
         services.AddScoped<IWebProductRepository, WebProductRepository>();
         services.AddScoped<IWebBadgeRepository, WebBadgeRepository>();
+        services.AddScoped<IRoleRepository, RoleRepository>();
+        services.AddScoped<IScreenRepository, ScreenRepository>();
+        services.AddScoped<IPermissionCrudRepository, PermissionCrudRepository>();
 
         return services;
     }
