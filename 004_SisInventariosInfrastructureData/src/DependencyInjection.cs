@@ -19,7 +19,11 @@ public static class DependencyInjection
         services.AddDbContext<AppDbContext>(options =>
         {
             if (provider.Equals("PostgreSQL", StringComparison.OrdinalIgnoreCase))
+            {
+                // datetime2 guarda la hora tal cual (DateTime.Now): en PostgreSQL, timestamp sin zona.
+                AppContext.SetSwitch("Npgsql.EnableLegacyTimestampBehavior", true);
                 options.UseNpgsql(connectionString);
+            }
             else
                 options.UseSqlServer(connectionString);
         });
@@ -39,6 +43,9 @@ public static class DependencyInjection
         services.AddScoped<IUserRepository, UserRepository>();
         services.AddScoped<IPermissionRepository, PermissionRepository>();
         services.AddScoped<IPublicCatalogRepository, PublicCatalogRepository>();
+        services.AddScoped<IWebHomeRepository, WebHomeRepository>();
+        services.AddScoped<IWebPageRepository, WebPageRepository>();
+        services.AddScoped<IWeb404LogRepository, Web404LogRepository>();
 
         return services;
     }

@@ -8,4 +8,7 @@ public interface IWebPageRepository
     Task<string?> UpdateAsync(Guid id, Guid userId, WebPageInput input, CancellationToken ct = default);
     Task SetPublishedAsync(Guid id, bool published, CancellationToken ct = default);
     Task DeleteAsync(Guid id, CancellationToken ct = default);
+    Task<Guid> CreateAsync(Guid businessId, Guid userId, WebPageInput input, CancellationToken ct = default);
+    Task<IReadOnlyList<WebPageListDto>> GetAllAsync(Guid businessId, CancellationToken ct = default);
+    Task<WebPageDto?> GetByIdAsync(Guid id, CancellationToken ct = default);
 }
