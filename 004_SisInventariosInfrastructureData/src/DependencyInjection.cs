@@ -52,6 +52,9 @@ public static class DependencyInjection
         services.AddScoped<IRoleRepository, RoleRepository>();
         services.AddScoped<IScreenRepository, ScreenRepository>();
         services.AddScoped<IPermissionCrudRepository, PermissionCrudRepository>();
+        services.AddScoped<IWebHomeRepository, WebHomeRepository>();
+        services.AddScoped<IWebPageRepository, WebPageRepository>();
+        services.AddScoped<IWeb404LogRepository, Web404LogRepository>();
 
         return services;
     }
