@@ -55,6 +55,8 @@ public static class DependencyInjection
         services.AddScoped<IWebHomeRepository, WebHomeRepository>();
         services.AddScoped<IWebPageRepository, WebPageRepository>();
         services.AddScoped<IWeb404LogRepository, Web404LogRepository>();
+        services.AddScoped<IInventoryRepository, InventoryRepository>();
+        services.AddScoped<IReportRepository, ReportRepository>();
 
         return services;
     }
