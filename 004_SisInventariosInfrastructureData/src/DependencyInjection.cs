@@ -19,7 +19,11 @@ public static class DependencyInjection
         services.AddDbContext<AppDbContext>(options =>
         {
             if (provider.Equals("PostgreSQL", StringComparison.OrdinalIgnoreCase))
+            {
+                // datetime2 guarda la hora tal cual (DateTime.Now): en PostgreSQL, timestamp sin zona.
+                AppContext.SetSwitch("Npgsql.EnableLegacyTimestampBehavior", true);
                 options.UseNpgsql(connectionString);
+            }
             else
                 options.UseSqlServer(connectionString);
         });

@@ -18,8 +18,7 @@ public sealed class ApiFactory : WebApplicationFactory<Program>
 
     public ApiFactory()
     {
-        Exec(Server + ";Database=postgres", $"CREATE DATABASE {_database}");
-        _ = Services; // starts the host: EnsureCreated builds the schema
+        _ = Services; // starts the host: EnsureCreated builds the database and its schema
         Exec(ConnectionString, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.sql")));
     }
 
