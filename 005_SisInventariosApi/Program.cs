@@ -61,6 +61,7 @@ app.UseAuthorization();
 
 app.MapAuthEndpoints();
 app.MapMediateEndpoint();
+app.MapPublicEndpoints();
 
 app.Run();
 

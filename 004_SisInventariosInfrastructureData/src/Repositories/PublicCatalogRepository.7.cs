@@ -44,12 +44,12 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
 
         if (!string.IsNullOrWhiteSpace(search))
         {
-            var s = search.Trim();
+            var s = search.Trim().ToLower();
             q = q.Where(p =>
-                p.Name.Contains(s) ||
-                (p.Slogan != null && p.Slogan.Contains(s)) ||
-                (p.ShortDescription != null && p.ShortDescription.Contains(s)) ||
-                p.IdWebCategoryNavigation.Name.Contains(s));
+                p.Name.ToLower().Contains(s) ||
+                (p.Slogan != null && p.Slogan.ToLower().Contains(s)) ||
+                (p.ShortDescription != null && p.ShortDescription.ToLower().Contains(s)) ||
+                p.IdWebCategoryNavigation.Name.ToLower().Contains(s));
         }
 
         if (onlyOffers)
