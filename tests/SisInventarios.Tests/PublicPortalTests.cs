@@ -21,35 +21,36 @@ public sealed class PublicPortalTests : IClassFixture<ApiFactory>
 
     // Visible: martillo (core price 10, featured, badge), taladro (200, offer 150), brocha (30, "pinturas").
     // Hidden: borrador (unpublished), en-oculta (unpublished category), descontinuado (core product off).
-    private const string Seed = """
+    private const string B = "'11111111-1111-1111-1111-111111111111'", E = "e1400000-0000-0000-";
+    private const string Seed = $$"""
         SET search_path TO "Us3r_1nv3ntory";
         INSERT INTO category ("ID_category", "ID_bussines", name, state) VALUES
-          ('e1400000-0000-0000-0000-000000000001', '11111111-1111-1111-1111-111111111111', 'Ferretería', true) ON CONFLICT DO NOTHING;
+          ('{{E}}0000-000000000001', {{B}}, 'Ferretería', true) ON CONFLICT DO NOTHING;
         INSERT INTO product_status ("ID_product_status", "ID_bussines", name, state) VALUES
-          ('e1400000-0000-0000-0000-000000000002', '11111111-1111-1111-1111-111111111111', 'Nuevo', true) ON CONFLICT DO NOTHING;
+          ('{{E}}0000-000000000002', {{B}}, 'Nuevo', true) ON CONFLICT DO NOTHING;
         INSERT INTO product ("ID_product", "ID_category", code, name, state) VALUES
-          ('e1400000-0000-0000-0001-000000000001', 'e1400000-0000-0000-0000-000000000001', 'P1', 'Martillo', true),
-          ('e1400000-0000-0000-0001-000000000002', 'e1400000-0000-0000-0000-000000000001', 'P2', 'Taladro', true),
-          ('e1400000-0000-0000-0001-000000000003', 'e1400000-0000-0000-0000-000000000001', 'P3', 'Brocha', true),
-          ('e1400000-0000-0000-0001-000000000004', 'e1400000-0000-0000-0000-000000000001', 'P4', 'Borrador', true),
-          ('e1400000-0000-0000-0001-000000000005', 'e1400000-0000-0000-0000-000000000001', 'P5', 'Viejo', false) ON CONFLICT DO NOTHING;
+          ('{{E}}0001-000000000001', '{{E}}0000-000000000001', 'P1', 'Martillo', true),
+          ('{{E}}0001-000000000002', '{{E}}0000-000000000001', 'P2', 'Taladro', true),
+          ('{{E}}0001-000000000003', '{{E}}0000-000000000001', 'P3', 'Brocha', true),
+          ('{{E}}0001-000000000004', '{{E}}0000-000000000001', 'P4', 'Borrador', true),
+          ('{{E}}0001-000000000005', '{{E}}0000-000000000001', 'P5', 'Viejo', false) ON CONFLICT DO NOTHING;
         INSERT INTO product_status_price ("ID_product_status_price", "ID_product_status", "ID_product", price)
-          SELECT replace(p."ID_product"::text, '0001-', '0002-')::uuid, 'e1400000-0000-0000-0000-000000000002', p."ID_product",
+          SELECT replace(p."ID_product"::text, '0001-', '0002-')::uuid, '{{E}}0000-000000000002', p."ID_product",
                  right(p.code, 1)::int * 10
           FROM product p WHERE p.code LIKE 'P_' ON CONFLICT DO NOTHING;
         INSERT INTO web_badge ("ID_web_badge", "ID_bussines", name, sort_order, is_active, create_date) VALUES
-          ('e1400000-0000-0000-0003-000000000001', '11111111-1111-1111-1111-111111111111', 'Nuevo', 1, true, now()),
-          ('e1400000-0000-0000-0003-000000000002', '11111111-1111-1111-1111-111111111111', 'Agotado', 2, false, now()) ON CONFLICT DO NOTHING;
+          ('{{E}}0003-000000000001', {{B}}, 'Nuevo', 1, true, now()),
+          ('{{E}}0003-000000000002', {{B}}, 'Agotado', 2, false, now()) ON CONFLICT DO NOTHING;
         INSERT INTO web_category ("ID_web_category", "ID_bussines", "ID_category", slug, name, is_active, is_published, sort_order, create_date) VALUES
-          ('e1400000-0000-0000-0004-000000000001', '11111111-1111-1111-1111-111111111111', 'e1400000-0000-0000-0000-000000000001', 'herramientas', 'Herramientas', true, true, 1, now()),
-          ('e1400000-0000-0000-0004-000000000002', '11111111-1111-1111-1111-111111111111', 'e1400000-0000-0000-0000-000000000001', 'pinturas', 'Pinturas', true, true, 2, now()),
-          ('e1400000-0000-0000-0004-000000000003', '11111111-1111-1111-1111-111111111111', 'e1400000-0000-0000-0000-000000000001', 'oculta', 'Oculta', true, false, 3, now()) ON CONFLICT DO NOTHING;
+          ('{{E}}0004-000000000001', {{B}}, '{{E}}0000-000000000001', 'herramientas', 'Herramientas', true, true, 1, now()),
+          ('{{E}}0004-000000000002', {{B}}, '{{E}}0000-000000000001', 'pinturas', 'Pinturas', true, true, 2, now()),
+          ('{{E}}0004-000000000003', {{B}}, '{{E}}0000-000000000001', 'oculta', 'Oculta', true, false, 3, now()) ON CONFLICT DO NOTHING;
         INSERT INTO web_product ("ID_web_product", "ID_bussines", "ID_web_category", "ID_product", "ID_product_status_price", name, slug,
                                  web_price, offer_price, offer_start_date, offer_end_date, "ID_web_badge", is_active, is_published, is_featured, sort_order, create_date)
-          SELECT ('e1400000-0000-0000-0005-00000000000' || n)::uuid, '11111111-1111-1111-1111-111111111111', ('e1400000-0000-0000-0004-00000000000' || c)::uuid,
-                 ('e1400000-0000-0000-0001-00000000000' || p)::uuid, ('e1400000-0000-0000-0002-00000000000' || p)::uuid, name, slug, wp, op,
+          SELECT ('{{E}}0005-00000000000' || n)::uuid, {{B}}, ('{{E}}0004-00000000000' || c)::uuid,
+                 ('{{E}}0001-00000000000' || p)::uuid, ('{{E}}0002-00000000000' || p)::uuid, name, slug, wp, op,
                  now() - interval '1 day', now() + interval '1 day', b::uuid, true, pub, feat, n, now()
-          FROM (VALUES (1, 1, 1, 'Martillo', 'martillo', NULL::numeric, NULL::numeric, 'e1400000-0000-0000-0003-000000000001', true, true),
+          FROM (VALUES (1, 1, 1, 'Martillo', 'martillo', NULL::numeric, NULL::numeric, '{{E}}0003-000000000001', true, true),
                        (2, 1, 2, 'Taladro', 'taladro', 200, 150, NULL, true, false),
                        (3, 2, 3, 'Brocha', 'brocha', NULL, NULL, NULL, true, false),
                        (4, 1, 4, 'Borrador', 'borrador', NULL, NULL, NULL, false, true),
@@ -57,25 +58,25 @@ public sealed class PublicPortalTests : IClassFixture<ApiFactory>
                        (6, 1, 5, 'Descontinuado', 'descontinuado', NULL, NULL, NULL, true, false)) v(n, c, p, name, slug, wp, op, b, pub, feat)
           ON CONFLICT DO NOTHING;
         INSERT INTO branch_office ("ID_branch_office", "ID_bussines", name, address, "ID_department", hours, state) VALUES
-          ('e1400000-0000-0000-0006-000000000001', '11111111-1111-1111-1111-111111111111', 'Central', 'Zona 1', 'd0000000-0000-0000-0000-000000000001', '8 a 17', true),
-          ('e1400000-0000-0000-0006-000000000002', '11111111-1111-1111-1111-111111111111', 'Cerrada', 'Zona 2', NULL, NULL, false) ON CONFLICT DO NOTHING;
+          ('{{E}}0006-000000000001', {{B}}, 'Central', 'Zona 1', 'd0000000-0000-0000-0000-000000000001', '8 a 17', true),
+          ('{{E}}0006-000000000002', {{B}}, 'Cerrada', 'Zona 2', NULL, NULL, false) ON CONFLICT DO NOTHING;
         INSERT INTO branch_office_inventory ("ID_branch_office_inventory", "ID_product", "ID_branch_office", "ID_product_status_price", amount) VALUES
-          ('e1400000-0000-0000-0007-000000000001', 'e1400000-0000-0000-0001-000000000001', 'e1400000-0000-0000-0006-000000000001', 'e1400000-0000-0000-0002-000000000001', 5) ON CONFLICT DO NOTHING;
+          ('{{E}}0007-000000000001', '{{E}}0001-000000000001', '{{E}}0006-000000000001', '{{E}}0002-000000000001', 5) ON CONFLICT DO NOTHING;
         INSERT INTO web_page ("ID_web_page", "ID_bussines", slug, title, page_type, show_in_footer, sort_order, is_published, create_date) VALUES
-          ('e1400000-0000-0000-0008-000000000001', '11111111-1111-1111-1111-111111111111', 'nosotros', 'Nosotros', 0, true, 1, true, now()),
-          ('e1400000-0000-0000-0008-000000000002', '11111111-1111-1111-1111-111111111111', 'pendiente', 'Pendiente', 0, true, 2, false, now()) ON CONFLICT DO NOTHING;
+          ('{{E}}0008-000000000001', {{B}}, 'nosotros', 'Nosotros', 0, true, 1, true, now()),
+          ('{{E}}0008-000000000002', {{B}}, 'pendiente', 'Pendiente', 0, true, 2, false, now()) ON CONFLICT DO NOTHING;
         INSERT INTO web_redirect ("ID_web_redirect", "ID_bussines", from_slug, to_slug, redirect_type, create_date) VALUES
-          ('e1400000-0000-0000-0009-000000000001', '11111111-1111-1111-1111-111111111111', 'viejo', 'nuevo', 301, now()) ON CONFLICT DO NOTHING;
+          ('{{E}}0009-000000000001', {{B}}, 'viejo', 'nuevo', 301, now()) ON CONFLICT DO NOTHING;
         INSERT INTO web_home_config ("ID_bussines", hero_title, brands_enabled, stat_boxes) VALUES
-          ('11111111-1111-1111-1111-111111111111', 'Bienvenidos', true,
+          ({{B}}, 'Bienvenidos', true,
            '[{"value":"19","label":"Años de experiencia","long_value":false},{"value":"500","label":"Clientes"},{"value":"","label":"Vacía"}]') ON CONFLICT DO NOTHING;
         INSERT INTO web_brand ("ID_web_brand", "ID_bussines", name, sort_order, is_active, create_date) VALUES
-          ('e1400000-0000-0000-000a-000000000001', '11111111-1111-1111-1111-111111111111', 'Marca A', 1, true, now()),
-          ('e1400000-0000-0000-000a-000000000002', '11111111-1111-1111-1111-111111111111', 'Marca B', 2, false, now()) ON CONFLICT DO NOTHING;
+          ('{{E}}000a-000000000001', {{B}}, 'Marca A', 1, true, now()),
+          ('{{E}}000a-000000000002', {{B}}, 'Marca B', 2, false, now()) ON CONFLICT DO NOTHING;
         INSERT INTO web_home_slide ("ID_web_home_slide", "ID_bussines", image_path, "ID_web_product", sort_order, is_active, create_date) VALUES
-          ('e1400000-0000-0000-000b-000000000001', '11111111-1111-1111-1111-111111111111', 'slide1', 'e1400000-0000-0000-0005-000000000002', 1, true, now()),
-          ('e1400000-0000-0000-000b-000000000002', '11111111-1111-1111-1111-111111111111', 'slide2', NULL, 2, false, now()) ON CONFLICT DO NOTHING;
-        INSERT INTO web_seo_settings ("ID_bussines", site_title) VALUES ('11111111-1111-1111-1111-111111111111', 'Ferretería Demo') ON CONFLICT DO NOTHING;
+          ('{{E}}000b-000000000001', {{B}}, 'slide1', '{{E}}0005-000000000002', 1, true, now()),
+          ('{{E}}000b-000000000002', {{B}}, 'slide2', NULL, 2, false, now()) ON CONFLICT DO NOTHING;
+        INSERT INTO web_seo_settings ("ID_bussines", site_title) VALUES ({{B}}, 'Ferretería Demo') ON CONFLICT DO NOTHING;
         """;
 
     private Task<T?> Get<T>(string route) => http.GetFromJsonAsync<T>("/api/public/" + route);
