@@ -62,6 +62,7 @@ app.UseAuthorization();
 app.MapAuthEndpoints();
 app.MapMediateEndpoint();
 app.MapPreviewEndpoints();
+app.MapPublicEndpoints();
 
 app.Run();
 
