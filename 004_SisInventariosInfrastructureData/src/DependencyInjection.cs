@@ -16,6 +16,9 @@ public static class DependencyInjection
         var connectionString = configuration.GetConnectionString("DefaultConnection");
         var provider = configuration["Database:Provider"] ?? "SqlServer";
 
+        // PostgreSQL (stand-in de SQL Server): fechas sin zona horaria, como datetime de SQL Server (DateTime.Now).
+        if (provider.Equals("PostgreSQL", StringComparison.OrdinalIgnoreCase))
+            AppContext.SetSwitch("Npgsql.EnableLegacyTimestampBehavior", true);
         services.AddDbContext<AppDbContext>(options =>
         {
             if (provider.Equals("PostgreSQL", StringComparison.OrdinalIgnoreCase))
@@ -39,6 +42,12 @@ public static class DependencyInjection
         services.AddScoped<IUserRepository, UserRepository>();
         services.AddScoped<IPermissionRepository, PermissionRepository>();
         services.AddScoped<IPublicCatalogRepository, PublicCatalogRepository>();
+        services.AddScoped<IBusinessRepository, BusinessRepository>();
+        services.AddScoped<IBranchOfficeRepository, BranchOfficeRepository>();
+        services.AddScoped<ISmallBoxRepository, SmallBoxRepository>();
+        services.AddScoped<ITypeSmallBoxRepository, TypeSmallBoxRepository>();
+        services.AddScoped<ISmallBoxHistoryReader, SmallBoxHistoryReader>();
+        services.AddScoped<IDepartmentRepository, DepartmentRepository>();
 
         return services;
     }
