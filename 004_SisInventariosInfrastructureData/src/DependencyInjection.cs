@@ -57,6 +57,12 @@ public static class DependencyInjection
         services.AddScoped<IWeb404LogRepository, Web404LogRepository>();
         services.AddScoped<IInventoryRepository, InventoryRepository>();
         services.AddScoped<IReportRepository, ReportRepository>();
+        services.AddScoped<IBusinessRepository, BusinessRepository>();
+        services.AddScoped<IBranchOfficeRepository, BranchOfficeRepository>();
+        services.AddScoped<ISmallBoxRepository, SmallBoxRepository>();
+        services.AddScoped<ITypeSmallBoxRepository, TypeSmallBoxRepository>();
+        services.AddScoped<ISmallBoxHistoryReader, SmallBoxHistoryReader>();
+        services.AddScoped<IDepartmentRepository, DepartmentRepository>();
 
         return services;
     }
