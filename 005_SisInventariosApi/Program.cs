@@ -61,6 +61,7 @@ app.UseAuthorization();
 
 app.MapAuthEndpoints();
 app.MapMediateEndpoint();
+app.MapMediaEndpoints();
 
 app.Run();
 
