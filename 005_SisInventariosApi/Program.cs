@@ -63,6 +63,7 @@ app.MapAuthEndpoints();
 app.MapMediateEndpoint();
 app.MapPreviewEndpoints();
 app.MapPublicEndpoints();
+app.MapMediaEndpoints();
 
 app.Run();
 
