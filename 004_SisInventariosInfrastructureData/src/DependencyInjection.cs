@@ -57,6 +57,7 @@ public static class DependencyInjection
         services.AddScoped<IWeb404LogRepository, Web404LogRepository>();
         services.AddScoped<IInventoryRepository, InventoryRepository>();
         services.AddScoped<IReportRepository, ReportRepository>();
+        services.AddScoped<ISaleRepository, SaleRepository>();
         services.AddScoped<IBusinessRepository, BusinessRepository>();
         services.AddScoped<IBranchOfficeRepository, BranchOfficeRepository>();
         services.AddScoped<ISmallBoxRepository, SmallBoxRepository>();

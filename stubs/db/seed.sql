@@ -46,3 +46,13 @@ ON CONFLICT DO NOTHING;
 INSERT INTO "Us3r_1nv3ntory"."type_permission" ("ID_type_permission", "name", "descrption", "state")
 VALUES ('66666666-6666-6666-6666-000000000001', 'Pantallas', 'Pantallas del sistema', true)
 ON CONFLICT DO NOTHING;
+
+-- Repair service product: GetRepairProductIdQuery finds it by its code "REPARACION" (ISaleRepository.GetRepairProductIdAsync);
+-- a sale's repair (SaleRepairInput) is billed with it and takes no stock.
+INSERT INTO "Us3r_1nv3ntory".category ("ID_category", "ID_bussines", name, description, state)
+VALUES ('77777777-7777-7777-7777-000000000001', '11111111-1111-1111-1111-111111111111', 'Servicios', 'Servicios', true)
+ON CONFLICT DO NOTHING;
+INSERT INTO "Us3r_1nv3ntory".product ("ID_product", "ID_category", code, name, description, state)
+VALUES ('77777777-7777-7777-7777-000000000002', '77777777-7777-7777-7777-000000000001', 'REPARACION', 'Reparación',
+        'Servicio de reparación', true)
+ON CONFLICT DO NOTHING;
