@@ -63,6 +63,8 @@ public static class DependencyInjection
         services.AddScoped<ITypeSmallBoxRepository, TypeSmallBoxRepository>();
         services.AddScoped<ISmallBoxHistoryReader, SmallBoxHistoryReader>();
         services.AddScoped<IDepartmentRepository, DepartmentRepository>();
+        services.AddScoped<IRequestRepository, RequestRepository>();
+        services.AddScoped<ISaleRepository, SaleRepository>();
 
         return services;
     }
