@@ -64,6 +64,7 @@ public static class DependencyInjection
         services.AddScoped<ITypeSmallBoxRepository, TypeSmallBoxRepository>();
         services.AddScoped<ISmallBoxHistoryReader, SmallBoxHistoryReader>();
         services.AddScoped<IDepartmentRepository, DepartmentRepository>();
+        services.AddScoped<IRequestRepository, RequestRepository>();
 
         return services;
     }
