@@ -62,6 +62,17 @@ public partial class App : System.Windows.Application
         services.AddTransient<LoginWindow>();
         services.AddTransient<LoginViewModel>();
         // pending: later issues — MainWindow, MainViewModel and the screens' view models.
+        // Screens of issue 16 (catalog, inventory, petty cash, companies); BranchOfficeListViewModel comes with CropImageWindow (issue 19).
+        services.AddTransient<ViewModels.Companies.BusinessListViewModel>();
+        services.AddTransient<ViewModels.Categories.CategoryListViewModel>();
+        services.AddTransient<ViewModels.ProductStatuses.ProductStatusListViewModel>();
+        services.AddTransient<ViewModels.PaymentMethods.PaymentMethodListViewModel>();
+        services.AddTransient<ViewModels.Products.ProductListViewModel>();
+        services.AddTransient<ViewModels.Combos.ComboListViewModel>();
+        services.AddTransient<ViewModels.SmallBox.SmallBoxPageViewModel>();
+        services.AddTransient<ViewModels.Inventory.InventoryListViewModel>();
+        services.AddTransient<ViewModels.Movements.MovementHistoryListViewModel>();
+        services.AddTransient<ViewModels.Reports.InventoryReportViewModel>();
     }
 
     protected override void OnStartup(System.Windows.StartupEventArgs e)
