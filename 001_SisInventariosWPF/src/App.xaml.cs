@@ -11,6 +11,7 @@ using SisInventarios.Application.Common.Interfaces;
 using SisInventarios.WPF.Converters;
 using SisInventarios.WPF.Services;
 using SisInventarios.WPF.ViewModels.Auth;
+using SisInventarios.WPF.ViewModels.WebPortal;
 using SisInventarios.WPF.Views.Auth;
 using Velopack;
 using Wpf.Ui;
@@ -62,6 +63,10 @@ public partial class App : System.Windows.Application
         services.AddTransient<LoginWindow>();
         services.AddTransient<LoginViewModel>();
         // pending: later issues — MainWindow, MainViewModel and the screens' view models.
+        services.AddTransient<WebCategoryListViewModel>();
+        services.AddTransient<WebProductListViewModel>();
+        services.AddTransient<WebHomeFormViewModel>();
+        services.AddTransient<WebSeoFormViewModel>();
     }
 
     protected override void OnStartup(System.Windows.StartupEventArgs e)
