@@ -11,6 +11,7 @@ using SisInventarios.Application.Common.Interfaces;
 using SisInventarios.WPF.Converters;
 using SisInventarios.WPF.Services;
 using SisInventarios.WPF.ViewModels.Auth;
+using SisInventarios.WPF.ViewModels.WebPortal;
 using SisInventarios.WPF.Views.Auth;
 using Velopack;
 using Wpf.Ui;
@@ -62,7 +63,7 @@ public partial class App : System.Windows.Application
         services.AddTransient<LoginWindow>();
         services.AddTransient<LoginViewModel>();
         // pending: later issues — MainWindow, MainViewModel and the screens' view models.
-        // Screens of issue 16 (catalog, inventory, petty cash, companies); BranchOfficeListViewModel comes with CropImageWindow (issue 19).
+        // Screens of issue 16 (catalog, inventory, petty cash, companies), branch offices.
         services.AddTransient<ViewModels.Companies.BusinessListViewModel>();
         services.AddTransient<ViewModels.Categories.CategoryListViewModel>();
         services.AddTransient<ViewModels.ProductStatuses.ProductStatusListViewModel>();
@@ -73,6 +74,11 @@ public partial class App : System.Windows.Application
         services.AddTransient<ViewModels.Inventory.InventoryListViewModel>();
         services.AddTransient<ViewModels.Movements.MovementHistoryListViewModel>();
         services.AddTransient<ViewModels.Reports.InventoryReportViewModel>();
+        services.AddTransient<ViewModels.BranchOffices.BranchOfficeListViewModel>();
+        services.AddTransient<WebCategoryListViewModel>();
+        services.AddTransient<WebProductListViewModel>();
+        services.AddTransient<WebHomeFormViewModel>();
+        services.AddTransient<WebSeoFormViewModel>();
     }
 
     protected override void OnStartup(System.Windows.StartupEventArgs e)
