@@ -1,0 +1,8 @@
+using System.Windows.Controls;
+
+namespace SisInventarios.WPF.Views.WebPortal;
+
+public partial class WebAuditListView : UserControl
+{
+    public WebAuditListView() => InitializeComponent();
+}
