@@ -62,6 +62,12 @@ public partial class App : System.Windows.Application
         services.AddTransient<LoginWindow>();
         services.AddTransient<LoginViewModel>();
         // pending: later issues — MainWindow, MainViewModel and the screens' view models.
+        services.AddTransient<ViewModels.Screens.ScreenListViewModel>();
+        services.AddTransient<ViewModels.Permissions.PermissionListViewModel>();
+        services.AddTransient<ViewModels.WebPortal.WebBadgeListViewModel>();
+        services.AddTransient<ViewModels.WebPortal.WebAuditListViewModel>();
+        services.AddTransient<ViewModels.WebPortal.WebPageListViewModel>();
+        services.AddTransient<ViewModels.WebPortal.Web404ListViewModel>();
     }
 
     protected override void OnStartup(System.Windows.StartupEventArgs e)
