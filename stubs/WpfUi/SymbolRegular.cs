@@ -31,6 +31,8 @@ public enum SymbolRegular
     Globe24,
     History24,
     Home24,
+    Navigation24,
+    Receipt24,
     Info24,
     Key24,
     LinkDismiss24,
