@@ -13,8 +13,6 @@ using SisInventarios.Infrastructure.Services;
 
 var builder = WebApplication.CreateBuilder(args);
 var config = builder.Configuration;
-// Handlers whose repository is not written yet must not stop the start.
-builder.Host.UseDefaultServiceProvider(o => o.ValidateOnBuild = false);
 
 builder.Services.AddApplication();
 builder.Services.AddInfrastructure(config);
