@@ -62,6 +62,11 @@ public partial class App : System.Windows.Application
         services.AddTransient<LoginWindow>();
         services.AddTransient<LoginViewModel>();
         // pending: later issues — MainWindow, MainViewModel and the screens' view models.
+        // Screens of issue 18: requests (transient: the shell resolves two, one per IsAdminMode), prices, users;
+        // RoleListViewModel comes with RolePermissionsViewModel.
+        services.AddTransient<ViewModels.Requests.RequestListViewModel>();
+        services.AddTransient<ViewModels.PriceConfig.PriceConfigViewModel>();
+        services.AddTransient<ViewModels.Users.UserListViewModel>();
     }
 
     protected override void OnStartup(System.Windows.StartupEventArgs e)

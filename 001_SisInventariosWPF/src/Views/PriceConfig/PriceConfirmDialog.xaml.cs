@@ -58,10 +58,10 @@ public partial class PriceConfirmDialog : Window, INotifyPropertyChanged
         IEnumerable<ViewModels.PriceConfig.EditablePrice> dirtyRows)
     {
         InitializeComponent();
-        DataContext = this;
 
         Items = new ObservableCollection<PriceConfirmItem>(
             dirtyRows.Select(r => new PriceConfirmItem(r)));
+        DataContext = this;
 
         Items.CollectionChanged += OnItemsChanged;
         UpdateState();
