@@ -85,7 +85,7 @@ public partial class App : System.Windows.Application
         services.AddTransient<ViewModels.WebPortal.WebAuditListViewModel>();
         services.AddTransient<ViewModels.WebPortal.WebPageListViewModel>();
         services.AddTransient<ViewModels.WebPortal.Web404ListViewModel>();
-        // Screens of issue 18: requests (transient: the shell resolves two, one per IsAdminMode), prices, users;
+        // Screens of issue 18: requests (transient: the shell resolves two, one per IsAdminMode), prices, users, roles.
         services.AddTransient<ViewModels.Requests.RequestListViewModel>();
         services.AddTransient<ViewModels.PriceConfig.PriceConfigViewModel>();
         services.AddTransient<ViewModels.Users.UserListViewModel>();
