@@ -75,6 +75,10 @@ public partial class App : System.Windows.Application
         services.AddTransient<ViewModels.Movements.MovementHistoryListViewModel>();
         services.AddTransient<ViewModels.Reports.InventoryReportViewModel>();
         services.AddTransient<ViewModels.BranchOffices.BranchOfficeListViewModel>();
+        // Sales screens (issue 17): sale, today's sales, daily report.
+        services.AddTransient<ViewModels.Sales.SaleViewModel>();
+        services.AddTransient<ViewModels.Sales.TodaySalesViewModel>();
+        services.AddTransient<ViewModels.Reports.DailyReportViewModel>();
         services.AddTransient<WebCategoryListViewModel>();
         services.AddTransient<WebProductListViewModel>();
         services.AddTransient<WebHomeFormViewModel>();
