@@ -62,7 +62,8 @@ public partial class App : System.Windows.Application
         // Windows and view models are transient: they are resolved again after each logout and login.
         services.AddTransient<LoginWindow>();
         services.AddTransient<LoginViewModel>();
-        // pending: later issues — MainWindow, MainViewModel and the screens' view models.
+        services.AddTransient<MainWindow>();
+        services.AddTransient<ViewModels.Home.MainViewModel>();
         // Screens of issue 16 (catalog, inventory, petty cash, companies), branch offices.
         services.AddTransient<ViewModels.Companies.BusinessListViewModel>();
         services.AddTransient<ViewModels.Categories.CategoryListViewModel>();
@@ -75,6 +76,10 @@ public partial class App : System.Windows.Application
         services.AddTransient<ViewModels.Movements.MovementHistoryListViewModel>();
         services.AddTransient<ViewModels.Reports.InventoryReportViewModel>();
         services.AddTransient<ViewModels.BranchOffices.BranchOfficeListViewModel>();
+        // Sales screens (issue 17): sale, today's sales, daily report.
+        services.AddTransient<ViewModels.Sales.SaleViewModel>();
+        services.AddTransient<ViewModels.Sales.TodaySalesViewModel>();
+        services.AddTransient<ViewModels.Reports.DailyReportViewModel>();
         services.AddTransient<WebCategoryListViewModel>();
         services.AddTransient<WebProductListViewModel>();
         services.AddTransient<WebHomeFormViewModel>();
