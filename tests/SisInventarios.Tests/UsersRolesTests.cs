@@ -107,6 +107,7 @@ public sealed class UsersRolesTests(ApiFactory api) : IClassFixture<ApiFactory>
         var perms = await user.Send(new LoadUserPermissionsQuery(Guid.Empty, role));
         Assert.Contains("scr_c", perms.ScreenButtonNames);
         Assert.Contains("btn_c", perms.ActionButtonNames);
+        Assert.Contains(("btn_c", "Pantalla scr_c"), perms.ActionsByScreen);
 
         await m.Send(new UnassignButtonCommand(role, button));
         await m.Send(new UnassignScreenCommand(role, screen));
