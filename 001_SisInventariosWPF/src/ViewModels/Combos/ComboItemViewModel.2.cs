@@ -13,6 +13,12 @@ namespace SisInventarios.WPF.ViewModels.Combos;
 /// </summary>
 public partial class ComboItemViewModel : ObservableObject
 {
+    public Guid ReferenceId { get; init; }
+    public string ItemType { get; init; } = string.Empty; // "PRODUCTO" | "CATEGORIA"
+    public string Name { get; init; } = string.Empty;
+    public string? StatusName { get; init; }
+    public string? CategoryName { get; init; }
+
     /// <summary>
     /// Starts at 1. The generated Amount property also raises change for AmountLabel, so the label
     /// follows every edit.

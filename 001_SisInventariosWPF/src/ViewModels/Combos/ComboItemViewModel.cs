@@ -8,9 +8,12 @@ namespace SisInventarios.WPF.ViewModels.Combos;
 
 public partial class ComboItemViewModel : ObservableObject
 {
-    public Guid ReferenceId { get; init; }
-    public string ItemType { get; init; } = string.Empty;
-    public string Name { get; init; } = string.Empty;
-    public string? StatusName { get; init; }
-    public string? CategoryName { get; init; }
+    public Guid ReferenceId { get; set; }
+    public string ItemType { get; set; } = string.Empty;
+    public string Name { get; set; } = string.Empty;
+    public string? StatusName { get; set; }
+    public string? CategoryName { get; set; }
+
+    [ObservableProperty]
+    private int _amount = 1;
 }
