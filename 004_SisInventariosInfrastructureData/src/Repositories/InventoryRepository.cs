@@ -145,10 +145,24 @@ public sealed class InventoryRepository : IInventoryRepository
             .ToListAsync(ct)).AsReadOnly();
     }
 
+    // Suma (o resta) la cantidad al stock de la sucursal y registra el movimiento con el stock anterior y el nuevo
+    // (ventas y solicitudes, varias líneas antes de guardar).
+    internal async Task MoveStockAsync(Guid branchOfficeId, Guid userId, Guid productId, Guid productStatusPriceId, int quantity,
+        Guid typeMovementId, CancellationToken ct)
+    {
+        var row = await GetOrAddRowAsync(branchOfficeId, productId, productStatusPriceId, ct);
+        var before = row.Amount ?? 0;
+        row.Amount = before + quantity;
+        await AddMovementAsync(productId, branchOfficeId, userId, typeMovementId, productStatusPriceId, Math.Abs(quantity), before, before + quantity, ct);
+    }
+
+    // La fila aún sin guardar (otra línea de la misma operación) cuenta antes que la base.
     private async Task<BranchOfficeInventory> GetOrAddRowAsync(Guid branchOfficeId, Guid productId, Guid productStatusPriceId, CancellationToken ct)
     {
-        var row = await _context.BranchOfficeInventories
-            .FirstOrDefaultAsync(i => i.IdBranchOffice == branchOfficeId && i.IdProductStatusPrice == productStatusPriceId, ct);
+        var row = _context.BranchOfficeInventories.Local
+                      .FirstOrDefault(i => i.IdBranchOffice == branchOfficeId && i.IdProductStatusPrice == productStatusPriceId)
+                  ?? await _context.BranchOfficeInventories
+                      .FirstOrDefaultAsync(i => i.IdBranchOffice == branchOfficeId && i.IdProductStatusPrice == productStatusPriceId, ct);
         if (row is not null)
         {
             row.UpdateDate = DateTime.Now;

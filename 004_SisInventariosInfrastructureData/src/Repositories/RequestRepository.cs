@@ -186,8 +186,7 @@ public sealed class RequestRepository : IRequestRepository
             if (sign < 0 && amount > before)
                 throw new InvalidOperationException($"Stock insuficiente de {price.IdProductNavigation.Name} en la sucursal de origen. Stock actual: {before}.");
 
-            await _inventory.AddStockAsync(branchId, price.IdProduct, price.IdProductStatusPrice, sign * amount, ct);
-            await _inventory.AddMovementAsync(price.IdProduct, branchId, userId, typeId, price.IdProductStatusPrice, amount, before, before + sign * amount, ct);
+            await _inventory.MoveStockAsync(branchId, userId, price.IdProduct, price.IdProductStatusPrice, sign * amount, typeId, ct);
         }
     }
 

@@ -11,7 +11,8 @@ public sealed class SaleRepository : ISaleRepository
     private const string RepairProductCode = "REPARACION";
 
     private readonly AppDbContext _context;
-    public SaleRepository(AppDbContext context) { _context = context; }
+    private readonly InventoryRepository _inventory;
+    public SaleRepository(AppDbContext context) { _context = context; _inventory = new InventoryRepository(context); }
 
     // Productos con stock en la sucursal.
     public Task<IReadOnlyList<AvailableProductDto>> GetAvailableProductsAsync(Guid branchOfficeId, CancellationToken ct = default)
@@ -86,7 +87,7 @@ public sealed class SaleRepository : ISaleRepository
                 PriceUnit = line.UnitPrice, Discount = (line.CatalogPrice - line.UnitPrice) * line.Quantity, SubTotal = line.UnitPrice * line.Quantity
             });
             if (!(hasRepair && line.ProductStatusPriceId == repair.ProductStatusPriceId))
-                await MoveStockAsync(branchOfficeId, userId, line.ProductId, line.ProductStatusPriceId, -line.Quantity, exitType, now, ct);
+                await _inventory.MoveStockAsync(branchOfficeId, userId, line.ProductId, line.ProductStatusPriceId, -line.Quantity, exitType, ct);
         }
 
         if (payments.Count > 0)
@@ -113,7 +114,7 @@ public sealed class SaleRepository : ISaleRepository
             });
             var oldProductId = await _context.ProductStatusPrices.Where(sp => sp.IdProductStatusPrice == change.OldProductStatusPriceId)
                 .Select(sp => sp.IdProduct).FirstAsync(ct);
-            await MoveStockAsync(branchOfficeId, userId, oldProductId, change.OldProductStatusPriceId, 1, await MovementTypeIdAsync("Entradas", ct), now, ct);
+            await _inventory.MoveStockAsync(branchOfficeId, userId, oldProductId, change.OldProductStatusPriceId, 1, await MovementTypeIdAsync("Entradas", ct), ct);
         }
 
         if (hasRepair)
@@ -143,14 +144,13 @@ public sealed class SaleRepository : ISaleRepository
             .FirstOrDefaultAsync(b => b.IdEncBill == billId, ct)
             ?? throw new KeyNotFoundException("La venta no existe.");
 
-        var now = DateTime.Now;
         var entryType = await MovementTypeIdAsync("Entradas", ct);
         var repairPrices = bill.Repairs.Select(r => r.IdProductStatusPrice).ToHashSet();
         foreach (var line in bill.DetailBills.Where(d => !repairPrices.Contains(d.IdProductStatusPrice)))
         {
             var productId = await _context.ProductStatusPrices.Where(sp => sp.IdProductStatusPrice == line.IdProductStatusPrice)
                 .Select(sp => sp.IdProduct).FirstAsync(ct);
-            await MoveStockAsync(bill.IdBranchOffice, userId, productId, line.IdProductStatusPrice, line.Amount ?? 0, entryType, now, ct);
+            await _inventory.MoveStockAsync(bill.IdBranchOffice, userId, productId, line.IdProductStatusPrice, line.Amount ?? 0, entryType, ct);
         }
 
         _context.EncBills.Remove(bill);
@@ -169,33 +169,4 @@ public sealed class SaleRepository : ISaleRepository
 
     private Task<Guid> MovementTypeIdAsync(string name, CancellationToken ct)
         => _context.TypeMovementInventories.Where(t => t.Name == name).Select(t => t.IdTypeMovementInventory).FirstAsync(ct);
-
-    // Suma (o resta) la cantidad al stock de la sucursal y registra el movimiento con la cantidad, el stock anterior y el nuevo.
-    private async Task MoveStockAsync(Guid branchOfficeId, Guid userId, Guid productId, Guid productStatusPriceId, int quantity,
-        Guid typeMovementId, DateTime now, CancellationToken ct)
-    {
-        var row = _context.BranchOfficeInventories.Local
-                      .FirstOrDefault(i => i.IdBranchOffice == branchOfficeId && i.IdProductStatusPrice == productStatusPriceId)
-                  ?? await _context.BranchOfficeInventories
-                      .FirstOrDefaultAsync(i => i.IdBranchOffice == branchOfficeId && i.IdProductStatusPrice == productStatusPriceId, ct);
-        if (row is null)
-        {
-            row = new BranchOfficeInventory
-            {
-                IdBranchOfficeInventory = Guid.NewGuid(), IdBranchOffice = branchOfficeId, IdProduct = productId,
-                IdProductStatusPrice = productStatusPriceId, Amount = 0, CreateDate = now
-            };
-            _context.BranchOfficeInventories.Add(row);
-        }
-
-        var before = row.Amount ?? 0;
-        row.Amount = before + quantity;
-        row.UpdateDate = now;
-        _context.MovementInventories.Add(new MovementInventory
-        {
-            IdMovementInventory = Guid.NewGuid(), IdProduct = productId, IdBranchOffice = branchOfficeId, IdUser = userId,
-            IdTypeMovementInventory = typeMovementId, IdProductStatusPrice = productStatusPriceId, Amount = Math.Abs(quantity),
-            Before = before, After = row.Amount, CreateDate = now, State = true
-        });
-    }
 }
