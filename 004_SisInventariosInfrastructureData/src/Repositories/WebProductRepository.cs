@@ -102,22 +102,14 @@ public sealed class WebProductRepository : IWebProductRepository
         p.Name = input.Name ?? name;
 
         // Diff de campos modificados para el log de auditoría.
-        var entry = _context.Entry(p);
-        var changes = new List<string>();
-        foreach (var (prop, label) in AuditedFields)
-        {
-            var original = entry.Property(prop).OriginalValue;
-            var current = entry.Property(prop).CurrentValue;
-            if (!Equals(original, current))
-                changes.Add($"{label}: {Fmt(original)} → {Fmt(current)}");
-        }
+        var diff = AuditDiffHelper.Build(_context.Entry(p), AuditedFields);
 
         _context.WebProductSpecs.RemoveRange(_context.WebProductSpecs.Where(s => s.IdWebProduct == id));
         _context.WebProductRelateds.RemoveRange(_context.WebProductRelateds.Where(r => r.IdWebProduct == id));
         SetSpecsAndRelated(id, specs, relatedIds);
 
         await _context.SaveChangesAsync(ct);
-        return changes.Count == 0 ? null : string.Join("\n", changes);
+        return diff;
     }
 
     private static void Apply(WebProduct p, WebProductInput input, Guid userId)
@@ -168,8 +160,6 @@ public sealed class WebProductRepository : IWebProductRepository
         ("IsFeatured", "Destacado"), ("MetaTitle", "Meta título"), ("MetaDescription", "Meta descripción"),
         ("SortOrder", "Orden")
     };
-
-    private static string Fmt(object? v) => v is null || (v is string s && string.IsNullOrWhiteSpace(s)) ? "(vacío)" : v.ToString() ?? "(vacío)";
 
     public async Task SetPublishedAsync(Guid id, Guid userId, bool published, CancellationToken ct = default)
     {
