@@ -15,14 +15,15 @@ public static class DependencyInjection
     {
         var connectionString = configuration.GetConnectionString("DefaultConnection");
         var provider = configuration["Database:Provider"] ?? "SqlServer";
+        var postgreSql = provider.Equals("PostgreSQL", StringComparison.OrdinalIgnoreCase);
+        // datetime2 guarda la hora tal cual (DateTime.Now): en PostgreSQL, timestamp sin zona.
+        if (postgreSql)
+            AppContext.SetSwitch("Npgsql.EnableLegacyTimestampBehavior", true);
+
         services.AddDbContext<AppDbContext>(options =>
         {
-            if (provider.Equals("PostgreSQL", StringComparison.OrdinalIgnoreCase))
-            {
-                // datetime2 guarda la hora tal cual (DateTime.Now): en PostgreSQL, timestamp sin zona.
-                AppContext.SetSwitch("Npgsql.EnableLegacyTimestampBehavior", true);
+            if (postgreSql)
                 options.UseNpgsql(connectionString);
-            }
             else
                 options.UseSqlServer(connectionString);
         });
