@@ -152,13 +152,9 @@ public sealed class RequestRepository : IRequestRepository
 
             var egreso = await _context.TypeSmallBoxes.AsNoTracking().Where(t => t.Type == "-" && t.State == true)
                 .Select(t => t.IdTypeSmallBox).FirstAsync(ct);
-            box.Amont = (box.Amont ?? 0) - advance;
-            box.UpdateDate = DateTime.Now;
-            _context.HisotrySmallBoxes.Add(new HisotrySmallBox
-            {
-                IdHistorySmallBox = Guid.NewGuid(), IdSmallBox = box.IdSmallBox, IdTypeSmallBox = egreso, Amount = advance,
-                Detail = $"Devolución de anticipo: {request.Name}", IdUser = userId, CreateDate = DateTime.Now
-            });
+            var smallBoxes = new SmallBoxRepository(_context);
+            await smallBoxes.UpdateBalanceAsync(box.IdSmallBox, (box.Amont ?? 0) - advance, ct);
+            await smallBoxes.AddHistoryRecordAsync(box.IdSmallBox, egreso, advance, $"Devolución de anticipo: {request.Name}", userId, ct);
         }
 
         request.IdUserClose = userId;
