@@ -1,3 +1,4 @@
+using SisInventarios.Application.UseCases.Auth.AuthenticateUser;
 using SisInventarios.Application.UseCases.BranchOffices.AddSmallBoxMovement;
 using SisInventarios.Application.UseCases.BranchOffices.AdjustSmallBoxBalance;
 using SisInventarios.Application.UseCases.BranchOffices.CreateBranchOffice;
@@ -14,6 +15,7 @@ using SisInventarios.Application.UseCases.Companies.GetAllBusinesses;
 using SisInventarios.Application.UseCases.Companies.GetBusinessById;
 using SisInventarios.Application.UseCases.Companies.UpdateBusiness;
 using SisInventarios.Application.UseCases.Departments.GetDepartments;
+using SisInventarios.Application.UseCases.Users.CreateUser;
 using SisInventarios.WPF.Services;
 
 namespace SisInventarios.Tests;
@@ -33,7 +35,7 @@ public sealed class BranchOfficeTests(ApiFactory api) : IClassFixture<ApiFactory
         => (await c.Send(new GetAllBranchOfficesQuery(ApiFactory.BusinessId))).Single(b => b.Id == branchId).SmallBoxId!.Value;
 
     [Fact]
-    public async Task Company_is_created_listed_read_edited_and_deactivated()
+    public async Task Company_is_created_listed_read_edited_and_deactivated_with_its_users_and_branches()
     {
         var c = await api.LoginAsync();
         var id = await c.Send(new CreateBusinessCommand("Empresa Nueva", "Zona 1", [1, 2], [3]));
@@ -43,8 +45,14 @@ public sealed class BranchOfficeTests(ApiFactory api) : IClassFixture<ApiFactory
         var read = await c.Send(new GetBusinessByIdQuery(id));
         Assert.Equal(("Empresa Editada", null, "9|8,7"), (read!.Name, read.Address, $"{string.Join(",", read.LogoData!)}|{string.Join(",", read.BannerData!)}"));
 
+        var branch = await c.Send(new CreateBranchOfficeCommand(id, "Sucursal Editada", null, null, null, null, null, null, null, [], 0m));
+        await c.Send(new CreateUserCommand(id, null, "editada", "clave3", "E", "D", "e@x.com", null, null, [branch]));
+        await api.LoginAsync("editada", "clave3");
+
         await c.Send(new DeleteBusinessCommand(id));
         Assert.DoesNotContain(await c.Send(new GetAllBusinessesQuery()), b => b.Id == id);
+        Assert.Null(await api.Client().Send(new AuthenticateUserQuery("editada", "clave3")));
+        Assert.DoesNotContain(await c.Send(new GetAllBranchOfficesQuery(null)), b => b.Id == branch);
     }
 
     [Fact]

@@ -79,16 +79,25 @@ public sealed class UsersRolesTests(ApiFactory api) : IClassFixture<ApiFactory>
     }
 
     [Fact]
-    public async Task Roles_are_created_edited_and_deactivated()
+    public async Task Roles_are_created_edited_and_deactivated_taking_their_permissions_from_their_users()
     {
         var m = await api.LoginAsync();
         var id = await RoleAsync(m, "Vendedor");
+        var screen = await ScreenAsync(m, "scr_v");
+        await m.Send(new CreatePermissionCommand(screen, "Anular", null, "btn_v"));
+        await m.Send(new AssignScreenCommand(id, screen));
+        await m.Send(new AssignButtonCommand(id, (await m.Send(new GetAllPermissionsQuery(screen))).Single().Id));
+        await m.Send(new CreateUserCommand(Biz, id, "vendedor", "clave2", "Ven", "Dedor", "v@x.com", null, null, []));
 
-        await m.Send(new UpdateRoleCommand(id, Biz, "Vendedor 2", "d", true, false, false, true));
+        await m.Send(new UpdateRoleCommand(id, Biz, "Vendedor 2", "d", true, true, true, true));
         var role = (await m.Send(new GetAllRolesQuery(Biz))).Single(r => r.Id == id);
         Assert.True(role is { Name: "Vendedor 2", DeleteSales: true, ViewInvestedValue: true });
         await m.Send(new DeleteRoleCommand(id));
         Assert.DoesNotContain(await m.Send(new GetAllRolesQuery(Biz)), r => r.Id == id);
+
+        var perms = await (await api.LoginAsync("vendedor", "clave2")).Send(new LoadUserPermissionsQuery(Guid.Empty, id));
+        Assert.Empty(perms.ScreenButtonNames.Concat(perms.ActionButtonNames).Concat(perms.ActionsByScreen.Select(a => a.Screen)));
+        Assert.False(perms.CanDeleteSales || perms.CanViewInventoryBranch || perms.CanViewSalesBranch || perms.CanViewInvestedValue);
     }
 
     [Fact]

@@ -11,8 +11,10 @@ public sealed class BranchOfficeRepository : IBranchOfficeRepository
     private readonly AppDbContext _context;
     public BranchOfficeRepository(AppDbContext context) { _context = context; }
 
+    // Sin las sucursales de empresas desactivadas.
     public async Task<IReadOnlyList<DomainBranchOffice>> GetAllAsync(CancellationToken ct = default)
-        => (await _context.BranchOffices.AsNoTracking().OrderBy(b => b.Name).ToListAsync(ct))
+        => (await _context.BranchOffices.AsNoTracking().Where(b => b.IdBussinesNavigation.State != false)
+                .OrderBy(b => b.Name).ToListAsync(ct))
             .Select(ToDomain).ToList().AsReadOnly();
 
     public async Task<IReadOnlyList<DomainBranchOffice>> GetByBusinessIdAsync(Guid businessId, CancellationToken ct = default)

@@ -4,7 +4,8 @@ using SisInventarios.Domain.Interfaces.Repositories;
 namespace SisInventarios.Infrastructure.Data.Repositories;
 
 /// <summary>
-/// Permisos de un rol: pantallas (category_permission), botones (permission) y sucursales del usuario.
+/// Permisos de un rol activo: pantallas (category_permission), botones (permission) y sucursales del usuario.
+/// Un rol desactivado no da pantallas, botones ni banderas.
 /// </summary>
 public sealed class PermissionRepository : IPermissionRepository
 {
@@ -13,7 +14,7 @@ public sealed class PermissionRepository : IPermissionRepository
 
     public async Task<IReadOnlyList<string>> GetScreenButtonNamesForRoleAsync(Guid roleId, CancellationToken ct = default)
         => await _context.CategoryPermissionRoles.AsNoTracking()
-            .Where(r => r.IdRole == roleId && r.IdCategoryPermissionNavigation.State != false
+            .Where(r => r.IdRole == roleId && r.IdRoleNavigation.State != false && r.IdCategoryPermissionNavigation.State != false
                         && r.IdCategoryPermissionNavigation.ButtonName != null)
             .Select(r => r.IdCategoryPermissionNavigation.ButtonName!)
             .Distinct()
@@ -21,7 +22,7 @@ public sealed class PermissionRepository : IPermissionRepository
 
     public async Task<IReadOnlyList<string>> GetActionButtonNamesForRoleAsync(Guid roleId, CancellationToken ct = default)
         => await _context.PermisionRoles.AsNoTracking()
-            .Where(r => r.IdRole == roleId && r.IdPermissionNavigation.State != false
+            .Where(r => r.IdRole == roleId && r.IdRoleNavigation.State != false && r.IdPermissionNavigation.State != false
                         && r.IdPermissionNavigation.ButtonName != null)
             .Select(r => r.IdPermissionNavigation.ButtonName!)
             .Distinct()
@@ -30,7 +31,7 @@ public sealed class PermissionRepository : IPermissionRepository
     public async Task<IReadOnlyList<(string ScreenName, string ActionName)>> GetActionsByScreenForRoleAsync(Guid roleId, CancellationToken ct = default)
     {
         var rows = await _context.PermisionRoles.AsNoTracking()
-            .Where(r => r.IdRole == roleId && r.IdPermissionNavigation.State != false)
+            .Where(r => r.IdRole == roleId && r.IdRoleNavigation.State != false && r.IdPermissionNavigation.State != false)
             .Select(r => new
             {
                 Screen = r.IdPermissionNavigation.IdCategoryPermissionNavigation.Name,
@@ -49,7 +50,7 @@ public sealed class PermissionRepository : IPermissionRepository
 
     public async Task<(bool DeleteSales, bool ViewInventoryBranch, bool ViewSalesBranch, bool ViewInvestedValue)> GetRoleFlagsAsync(Guid roleId, CancellationToken ct = default)
     {
-        var role = await _context.Roles.AsNoTracking().FirstOrDefaultAsync(r => r.IdRole == roleId, ct);
+        var role = await _context.Roles.AsNoTracking().FirstOrDefaultAsync(r => r.IdRole == roleId && r.State != false, ct);
         return role is null
             ? (false, false, false, false)
             : (role.DeleteSales ?? false, role.ViewInventoryBranch ?? false, role.ViewSalesBranch ?? false, role.ViewInvestedValue ?? false);

@@ -17,11 +17,13 @@ public sealed class UserRepository : IUserRepository
     }
 
     // La contraseña se guarda cifrada: se compara contra el cifrado de la ingresada.
+    // Los usuarios de una empresa desactivada no entran.
     public async Task<User?> GetByCredentialsAsync(string userName, string password, CancellationToken ct = default)
     {
         var encrypted = _encryptor.Encrypt(password);
         return await _context.Users.AsNoTracking()
-            .FirstOrDefaultAsync(u => u.UserName == userName && u.Password == encrypted, ct);
+            .FirstOrDefaultAsync(u => u.UserName == userName && u.Password == encrypted &&
+                (u.BusinessId == null || _context.Businesses.Any(b => b.IdBussines == u.BusinessId && b.State != false)), ct);
     }
 
     public Task<User?> GetByIdAsync(Guid id, CancellationToken ct = default)
