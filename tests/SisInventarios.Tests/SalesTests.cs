@@ -2,6 +2,8 @@ using Npgsql;
 using SisInventarios.Application.DTOs;
 using SisInventarios.Application.UseCases.Inventory.GetMovementHistory;
 using SisInventarios.Application.UseCases.Reports.DailyReport;
+using SisInventarios.Application.UseCases.Requests.CreateRequest;
+using SisInventarios.Application.UseCases.Requests.GetPendingVentaRequests;
 using SisInventarios.Application.UseCases.Sales.CancelSale;
 using SisInventarios.Application.UseCases.Sales.GetAllBranchProducts;
 using SisInventarios.Application.UseCases.Sales.GetAvailableProducts;
@@ -100,7 +102,7 @@ public sealed class SalesTests(ApiFactory api) : IClassFixture<ApiFactory>
     }
 
     [Fact]
-    public async Task A_change_returns_the_old_product_and_a_repair_is_billed_without_stock()
+    public async Task A_change_returns_the_old_product_and_a_repair_is_billed_without_stock_both_leaving_the_report_when_cancelled()
     {
         var branch = Branch("Cambio");
         var (oldProduct, oldPrice) = Product(branch, "C-1", 0);
@@ -116,27 +118,31 @@ public sealed class SalesTests(ApiFactory api) : IClassFixture<ApiFactory>
         Assert.Equal([("Cambio", "Prod C-1 → Prod C-2", 20m), ("Reparación", "Pantalla", 50m)],
             report.Observations.Select(o => (o.Type, o.Description, o.Amount)));
         Assert.All(report.Observations, o => Assert.Equal(report.Bills[0].BillId, o.BillId));
+
+        await m.Send(new CancelSaleCommand(report.Bills[0].BillId, Admin));
+        Assert.Empty((await m.Send(new GetDailyReportQuery(Biz, branch, DateTime.Today, DateTime.Today))).Observations);
     }
 
     [Fact]
-    public async Task A_sale_from_a_sale_request_closes_the_request()
+    public async Task A_sale_from_a_sale_request_collects_what_remains_of_its_advance_and_closes_the_request()
     {
         var branch = Branch("Solicitud");
         var (product, price) = Product(branch, "S-1", 1);
-        var request = Guid.NewGuid();
-        api.Exec($"""
-            INSERT INTO "Us3r_1nv3ntory".enc_request (id_enc_request,"ID_branch_office_deposit",current_state,sale,state)
-            VALUES ('{request}','{branch}','Recibida',true,true);
-            """);
         var m = await api.LoginAsync();
+        await m.Send(new CreateRequestCommand(branch, Admin, true, "Ana", null, null, null, 90, 20, [new(price, product, 1, 90)],
+            [new(Cash, 20, 0, 0)], "F-0"));
+        api.Exec($"""UPDATE "Us3r_1nv3ntory".enc_request SET current_state = 'Recibida' WHERE "ID_branch_office_deposit" = '{branch}';""");
 
-        await m.Send(Sale(branch, 100, [new(price, product, 1, 100, 100)], [new(Cash, 100, 0, 0)], request: request));
+        // What the sale screen bills for the request: its lines, and payments for what remains of the advance.
+        var request = Assert.Single(await m.Send(new GetPendingVentaRequestsQuery(branch)));
+        await m.Send(Sale(branch, request.Remaining, [new(price, product, 1, 90, 100)], [new(Cash, request.Remaining, 0, 0)], request: request.Id));
 
         var bill = (await m.Send(new GetTodaySalesQuery(branch)))[0].BillId;
         Assert.Equal($"Cerrada|{bill}|{Admin}|true", Scalar($"""
             SELECT current_state || '|' || "ID_enc_bill" || '|' || "ID_user_close" || '|' || (close_date IS NOT NULL)
-            FROM "Us3r_1nv3ntory".enc_request WHERE id_enc_request = '{request}'
+            FROM "Us3r_1nv3ntory".enc_request WHERE id_enc_request = '{request.Id}'
             """));
+        Assert.Equal(90m, (await m.Send(new GetDailyReportQuery(Biz, branch, DateTime.Today, DateTime.Today))).TotalSales);
     }
 
     [Fact]
@@ -153,18 +159,22 @@ public sealed class SalesTests(ApiFactory api) : IClassFixture<ApiFactory>
     }
 
     [Fact]
-    public async Task Cancelling_a_sale_removes_the_bill_and_returns_the_stock()
+    public async Task Cancelling_a_sale_removes_the_bill_returns_the_stock_and_takes_back_a_returned_product()
     {
         var branch = Branch("Anular");
         var (product, price) = Product(branch, "A-1", 3);
+        var (returned, returnedPrice) = Product(branch, "A-2", 10);
         var m = await api.LoginAsync();
-        await m.Send(Sale(branch, 200, [new(price, product, 2, 100, 100)], [new(Cash, 200, 0, 0)]));
+        await m.Send(Sale(branch, 200, [new(price, product, 2, 100, 100)], [new(Cash, 200, 0, 0)], new(returnedPrice, price, product, 0)));
+        Assert.Equal(11, await Stock(m, branch, returnedPrice));
 
         await m.Send(new CancelSaleCommand((await m.Send(new GetTodaySalesQuery(branch)))[0].BillId, Admin));
 
         Assert.Empty(await m.Send(new GetTodaySalesQuery(branch)));
-        Assert.Equal(3, await Stock(m, branch, price));
-        Assert.Equal(("Entradas", 1, 2, 3), (await m.Send(new GetMovementHistoryQuery(Biz, branch))).Select(h => (h.MovementType, h.Before, h.Amount, h.After)).First());
+        Assert.Equal((3, 10), (await Stock(m, branch, price), await Stock(m, branch, returnedPrice)));
+        var moves = (await m.Send(new GetMovementHistoryQuery(Biz, branch))).Select(h => (h.MovementType, h.Before, h.Amount, h.After));
+        Assert.Contains(("Entradas", 1, 2, 3), moves);
+        Assert.Contains(("Salidas", 11, 1, 10), moves);
     }
 
     [Fact]

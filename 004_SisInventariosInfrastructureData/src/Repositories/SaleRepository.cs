@@ -112,9 +112,8 @@ public sealed class SaleRepository : ISaleRepository
                 IdChanges = Guid.NewGuid(), IdUser = userId, IdBranchOffice = branchOfficeId, IdProductStatusPriceLast = change.OldProductStatusPriceId,
                 IdProductStatusPriceNew = change.NewProductStatusPriceId, Amount = change.PriceDifference, CreateDate = now
             });
-            var oldProductId = await _context.ProductStatusPrices.Where(sp => sp.IdProductStatusPrice == change.OldProductStatusPriceId)
-                .Select(sp => sp.IdProduct).FirstAsync(ct);
-            await _inventory.MoveStockAsync(branchOfficeId, userId, oldProductId, change.OldProductStatusPriceId, 1, await MovementTypeIdAsync("Entradas", ct), ct);
+            await _inventory.MoveStockAsync(branchOfficeId, userId, await ProductOfAsync(change.OldProductStatusPriceId, ct), change.OldProductStatusPriceId, 1,
+                await MovementTypeIdAsync("Entradas", ct), ct);
         }
 
         if (hasRepair)
@@ -136,23 +135,26 @@ public sealed class SaleRepository : ISaleRepository
         await _context.SaveChangesAsync(ct);
     }
 
-    // Anula la venta: el stock de sus líneas vuelve a la sucursal ("Entradas") y la factura se borra con sus líneas y pagos.
+    // Anula la venta: el stock de sus líneas vuelve a la sucursal ("Entradas"), el producto devuelto en un cambio vuelve a salir
+    // ("Salidas") y la factura se borra con sus líneas, pagos, cambio y reparación.
     public async Task CancelSaleAsync(Guid billId, Guid userId, CancellationToken ct = default)
     {
         var bill = await _context.EncBills
-            .Include(b => b.DetailBills).Include(b => b.Repairs).Include(b => b.EncRequests)
+            .Include(b => b.DetailBills).Include(b => b.Repairs).Include(b => b.Changes).Include(b => b.EncRequests)
             .FirstOrDefaultAsync(b => b.IdEncBill == billId, ct)
             ?? throw new KeyNotFoundException("La venta no existe.");
 
         var entryType = await MovementTypeIdAsync("Entradas", ct);
         var repairPrices = bill.Repairs.Select(r => r.IdProductStatusPrice).ToHashSet();
         foreach (var line in bill.DetailBills.Where(d => !repairPrices.Contains(d.IdProductStatusPrice)))
-        {
-            var productId = await _context.ProductStatusPrices.Where(sp => sp.IdProductStatusPrice == line.IdProductStatusPrice)
-                .Select(sp => sp.IdProduct).FirstAsync(ct);
-            await _inventory.MoveStockAsync(bill.IdBranchOffice, userId, productId, line.IdProductStatusPrice, line.Amount ?? 0, entryType, ct);
-        }
+            await _inventory.MoveStockAsync(bill.IdBranchOffice, userId, await ProductOfAsync(line.IdProductStatusPrice, ct), line.IdProductStatusPrice,
+                line.Amount ?? 0, entryType, ct);
+        foreach (var change in bill.Changes)
+            await _inventory.MoveStockAsync(bill.IdBranchOffice, userId, await ProductOfAsync(change.IdProductStatusPriceLast, ct),
+                change.IdProductStatusPriceLast, -1, await MovementTypeIdAsync("Salidas", ct), ct);
 
+        _context.Changes.RemoveRange(bill.Changes);
+        _context.Repairs.RemoveRange(bill.Repairs);
         _context.EncBills.Remove(bill);
         await _context.SaveChangesAsync(ct);
     }
@@ -166,6 +168,9 @@ public sealed class SaleRepository : ISaleRepository
                 i.IdProductNavigation.IdCategoryNavigation.Name, i.IdProductStatusPriceNavigation.IdProductStatusNavigation.Name ?? string.Empty,
                 i.IdProductStatusPriceNavigation.Price ?? 0, i.IdProductStatusPriceNavigation.MinimunPrice ?? 0, i.Amount ?? 0))
             .ToListAsync(ct)).AsReadOnly();
+
+    private Task<Guid> ProductOfAsync(Guid productStatusPriceId, CancellationToken ct)
+        => _context.ProductStatusPrices.Where(sp => sp.IdProductStatusPrice == productStatusPriceId).Select(sp => sp.IdProduct).FirstAsync(ct);
 
     private Task<Guid> MovementTypeIdAsync(string name, CancellationToken ct)
         => _context.TypeMovementInventories.Where(t => t.Name == name).Select(t => t.IdTypeMovementInventory).FirstAsync(ct);

@@ -81,7 +81,7 @@ public partial class SaleViewModel : ObservableObject
     // ── Solicitudes de venta pendientes ───────────────────────────────────────
     public ObservableCollection<RequestDto> PendingRequests { get; } = [];
     [ObservableProperty] private RequestDto? _selectedRequest;
-    [ObservableProperty, NotifyPropertyChangedFor(nameof(HasActiveRequest))]
+    [ObservableProperty, NotifyPropertyChangedFor(nameof(HasActiveRequest), nameof(Total), nameof(Remaining))]
     private RequestDto? _activeRequest;
     public bool HasActiveRequest => ActiveRequest is not null;
 
@@ -102,7 +102,8 @@ public partial class SaleViewModel : ObservableObject
 
     // ── Totales ───────────────────────────────────────────────────────────────
     private IEnumerable<CartItemViewModel> AllLines => CartItems.Concat(ComboGroups.SelectMany(g => g.Items));
-    public decimal Total => AllLines.Sum(l => l.SubTotal);
+    // De una solicitud de venta se cobra lo que resta: su anticipo ya quedó cobrado en su propio comprobante.
+    public decimal Total => AllLines.Sum(l => l.SubTotal) - (ActiveRequest?.Advance ?? 0);
     public decimal TotalPaid => Payments.Sum(p => p.Amount);
     public decimal Remaining => Total - TotalPaid;
 
