@@ -56,7 +56,9 @@ public partial class App : System.Windows.Application
         services.AddSingleton<IScopedMediator, HttpScopedMediator>();
         services.AddSingleton<ICurrentUserService, CurrentUserService>();
         services.AddSingleton<IUpdateService, VelopackUpdateService>();
-        services.AddSingleton<ISnackbarService, SnackbarService>();
+        // One snackbar service per login: LoginWindow resolves each MainWindow, its view models and screens in a scope of
+        // their own, so messages reach the presenter of the window that is open.
+        services.AddScoped<ISnackbarService, SnackbarService>();
         services.AddSingleton<IThemeService, ThemeService>();
 
         // Windows and view models are transient: they are resolved again after each logout and login.
@@ -64,7 +66,7 @@ public partial class App : System.Windows.Application
         services.AddTransient<LoginViewModel>();
         services.AddTransient<MainWindow>();
         services.AddTransient<ViewModels.Home.MainViewModel>();
-        // Screens of issue 16 (catalog, inventory, petty cash, companies), branch offices.
+        // Screens of companies, catalog, inventory, petty cash and branch offices.
         services.AddTransient<ViewModels.Companies.BusinessListViewModel>();
         services.AddTransient<ViewModels.Categories.CategoryListViewModel>();
         services.AddTransient<ViewModels.ProductStatuses.ProductStatusListViewModel>();
@@ -76,7 +78,7 @@ public partial class App : System.Windows.Application
         services.AddTransient<ViewModels.Movements.MovementHistoryListViewModel>();
         services.AddTransient<ViewModels.Reports.InventoryReportViewModel>();
         services.AddTransient<ViewModels.BranchOffices.BranchOfficeListViewModel>();
-        // Sales screens (issue 17): sale, today's sales, daily report.
+        // Sales screens: sale, today's sales, daily report.
         services.AddTransient<ViewModels.Sales.SaleViewModel>();
         services.AddTransient<ViewModels.Sales.TodaySalesViewModel>();
         services.AddTransient<ViewModels.Reports.DailyReportViewModel>();
@@ -90,7 +92,7 @@ public partial class App : System.Windows.Application
         services.AddTransient<ViewModels.WebPortal.WebAuditListViewModel>();
         services.AddTransient<ViewModels.WebPortal.WebPageListViewModel>();
         services.AddTransient<ViewModels.WebPortal.Web404ListViewModel>();
-        // Screens of issue 18: requests (transient: the shell resolves two, one per IsAdminMode), prices, users, roles.
+        // Requests (transient: the shell resolves two, one per IsAdminMode), prices, users, roles.
         services.AddTransient<ViewModels.Requests.RequestListViewModel>();
         services.AddTransient<ViewModels.PriceConfig.PriceConfigViewModel>();
         services.AddTransient<ViewModels.Users.UserListViewModel>();

@@ -73,9 +73,10 @@ public sealed class PublicPortalTests : IClassFixture<ApiFactory>
         INSERT INTO web_brand ("ID_web_brand", "ID_bussines", name, sort_order, is_active, create_date) VALUES
           ('{{E}}000a-000000000001', {{B}}, 'Marca A', 1, true, now()),
           ('{{E}}000a-000000000002', {{B}}, 'Marca B', 2, false, now()) ON CONFLICT DO NOTHING;
-        INSERT INTO web_home_slide ("ID_web_home_slide", "ID_bussines", image_path, "ID_web_product", sort_order, is_active, create_date) VALUES
-          ('{{E}}000b-000000000001', {{B}}, 'slide1', '{{E}}0005-000000000002', 1, true, now()),
-          ('{{E}}000b-000000000002', {{B}}, 'slide2', NULL, 2, false, now()) ON CONFLICT DO NOTHING;
+        INSERT INTO web_home_slide ("ID_web_home_slide", "ID_bussines", image_path, "ID_web_product", link_url, sort_order, is_active, create_date) VALUES
+          ('{{E}}000b-000000000001', {{B}}, 'slide1', '{{E}}0005-000000000002', NULL, 1, true, now()),
+          ('{{E}}000b-000000000002', {{B}}, 'slide2', NULL, NULL, 2, false, now()),
+          ('{{E}}000b-000000000003', {{B}}, 'slide3', NULL, 'javascript:alert(1)', 3, true, now()) ON CONFLICT DO NOTHING;
         INSERT INTO web_seo_settings ("ID_bussines", site_title) VALUES ({{B}}, 'Ferretería Demo') ON CONFLICT DO NOTHING;
         """;
 
@@ -93,14 +94,14 @@ public sealed class PublicPortalTests : IClassFixture<ApiFactory>
     }
 
     [Fact]
-    public async Task Home_returns_its_stat_boxes_and_active_brands_and_slides()
+    public async Task Home_returns_its_stat_boxes_and_active_brands_and_slides_with_safe_links()
     {
         var home = (await Get<PublicHomeDto>("home"))!;
 
         Assert.Equal("Bienvenidos", home.HeroTitle);
         Assert.Equal([new("19", "Años de experiencia"), new("500", "Clientes")], home.StatBoxes);
         Assert.Equal(["Marca A"], home.Brands.Select(b => b.Name));
-        Assert.Equal("/producto/taladro", Assert.Single(home.Slides).Href);
+        Assert.Equal(["/producto/taladro", null], home.Slides.Select(s => s.Href));
     }
 
     [Fact]

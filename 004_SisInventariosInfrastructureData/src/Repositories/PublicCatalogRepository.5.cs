@@ -62,7 +62,7 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
 
     private static PublicSlideDto MapSlide(WebHomeSlide s, Dictionary<Guid, string> slugById)
     {
-        string? linkUrl = s.LinkUrl;
+        string? linkUrl = SafeUrl(s.LinkUrl);
         if (s.WebProductId.HasValue && slugById.TryGetValue(s.WebProductId.Value, out var slug) && !string.IsNullOrWhiteSpace(slug))
             linkUrl = $"/producto/{slug}";
         return new PublicSlideDto(s.ImagePath, s.Title, s.Subtitle, s.CtaLabel, linkUrl);

@@ -28,7 +28,7 @@ public partial class LoginWindow : FluentWindow
 
     private void OnLoginSucceeded()
     {
-        var main = _serviceProvider.GetRequiredService<MainWindow>();
+        var main = _serviceProvider.CreateScope().ServiceProvider.GetRequiredService<MainWindow>();
         main.Show();
         this.Close();
     }
