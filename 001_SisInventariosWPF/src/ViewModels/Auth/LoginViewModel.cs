@@ -156,7 +156,20 @@ public partial class LoginViewModel : ObservableObject
     {
         if (_pendingUpdate is null) return;
         IsLoading = true;
-        await _updateService.ApplyAndRestartAsync(_pendingUpdate);
+        try
+        {
+            await _updateService.ApplyAndRestartAsync(_pendingUpdate);
+        }
+        catch (Exception ex)
+        {
+            ErrorMessage = IsDevelopment
+                ? "[Actualización] " + GetRootMessage(ex)
+                : "No se pudo aplicar la actualización. Intentá de nuevo más tarde.";
+        }
+        finally
+        {
+            IsLoading = false;
+        }
     }
 
     /// <summary>
