@@ -355,6 +355,9 @@ public partial class BranchOfficeFormViewModel : ObservableObject
             var longitude = string.IsNullOrWhiteSpace(Longitude) ? null : Longitude.Trim();
             var whatsapp = string.IsNullOrWhiteSpace(WhatsappNumber) ? null : WhatsappNumber.Trim();
             var userIds = AssignedUsers.Select(u => u.Id).ToList();
+            // Until the assigned users have loaded, the stored assignments are fetched so they are kept.
+            if (IsEditing && !_assignedUsersLoaded)
+                userIds = (await _mediator.Send(new GetAssignedUserIdsQuery(_editId!.Value))).Union(userIds).ToList();
 
             if (IsEditing)
             {
