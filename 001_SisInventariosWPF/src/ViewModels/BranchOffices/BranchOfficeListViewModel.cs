@@ -29,6 +29,7 @@ public partial class BranchOfficeListViewModel : ObservableObject,
     private readonly IScopedMediator _mediator;
     private readonly ISnackbarService _snackbar;
     private readonly ICurrentUserService _currentUser;
+    private int _loadVersion;
 
     /// <summary>
     /// UI-facing view over _source; its Count is the number of items left after filtering, and
@@ -187,6 +188,7 @@ public partial class BranchOfficeListViewModel : ObservableObject,
     {
         // Setting IsLoading also refreshes IsNotLoading and blanks ResultLabel until the finally
         // block resets it.
+        var version = ++_loadVersion;
         IsLoading    = true;
         ErrorMessage = string.Empty;
         try
@@ -194,6 +196,7 @@ public partial class BranchOfficeListViewModel : ObservableObject,
             // The selected business is used when there is one. With no selection, administrators
             // send null and other users send their own BusinessId.
             var branches = await _mediator.Send(new GetAllBranchOfficesQuery(SelectedBusiness?.Id ?? (_currentUser.IsSysAdmin ? null : _currentUser.BusinessId)));
+            if (version != _loadVersion) return;
             // Every Add raises a collection change, so the view filters each new item as it
             // arrives.
             _source.Clear();
@@ -205,11 +208,11 @@ public partial class BranchOfficeListViewModel : ObservableObject,
         }
         catch (Exception ex)
         {
-            ErrorMessage = ex.Message;
+            if (version == _loadVersion) ErrorMessage = ex.Message;
         }
         finally
         {
-            IsLoading = false;
+            if (version == _loadVersion) IsLoading = false;
         }
     }
 
