@@ -143,7 +143,7 @@ public partial class SmallBoxEditViewModel : ObservableObject
         {
             // CanSave has already required a positive number and a non-null SelectedType before
             // the command can run.
-            var amount = decimal.Parse(Amount.Trim(), CultureInfo.InvariantCulture);
+            var amount = decimal.Parse(Amount.Trim(), NumberStyles.Any, CultureInfo.InvariantCulture);
             await _mediator.Send(new AddSmallBoxMovementCommand(
                 _smallBoxId,
                 SelectedType!.Id,
