@@ -808,6 +808,9 @@ public partial class MainViewModel : ObservableObject
         // is found, the null-conditional close below does nothing.
         var mainWindow = System.Windows.Application.Current.Windows.OfType<Views.Home.MainWindow>().FirstOrDefault();
 
+        _pendingTimer?.Stop();
+        _pendingTimer = null;
+
         // Clears the current user before the login window is resolved and shown.
         _currentUser.Clear();
         var loginWindow = _serviceProvider.GetRequiredService<LoginWindow>();
