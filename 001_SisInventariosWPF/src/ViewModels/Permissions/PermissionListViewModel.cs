@@ -19,6 +19,7 @@ public partial class PermissionListViewModel : ObservableObject, INavigationTarg
 
     private readonly ObservableCollection<PermissionDto> _source = [];
     private readonly ObservableCollection<ScreenDto> _allScreens = [];
+    private int _permissionsLoadVersion;
 
     // ── Filtros ───────────────────────────────────────────────────────────────
 
@@ -152,6 +153,7 @@ public partial class PermissionListViewModel : ObservableObject, INavigationTarg
     [RelayCommand]
     private async Task LoadPermissionsAsync()
     {
+        var version = ++_permissionsLoadVersion;
         IsLoading = true;
         ErrorMessage = string.Empty;
         _source.Clear();
@@ -166,6 +168,7 @@ public partial class PermissionListViewModel : ObservableObject, INavigationTarg
         try
         {
             var permissions = await _mediator.Send(new GetAllPermissionsQuery(SelectedScreen.Id));
+            if (version != _permissionsLoadVersion) return;
 
             foreach (var p in permissions)
                 _source.Add(p);
@@ -174,11 +177,13 @@ public partial class PermissionListViewModel : ObservableObject, INavigationTarg
         }
         catch (Exception ex)
         {
-            ErrorMessage = ex.Message;
+            if (version == _permissionsLoadVersion)
+                ErrorMessage = ex.Message;
         }
         finally
         {
-            IsLoading = false;
+            if (version == _permissionsLoadVersion)
+                IsLoading = false;
         }
     }
 
