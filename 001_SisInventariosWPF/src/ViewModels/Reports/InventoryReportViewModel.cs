@@ -231,8 +231,8 @@ public partial class InventoryReportViewModel : ObservableObject, INavigationTar
         }
         foreach (var b in branches) BranchFilters.Add(new(b.Id, b.Name));
         SelectedBranch = prevBranch is not null
-            ? BranchFilters.FirstOrDefault(f => f.Id == prevBranch) ?? BranchFilters[0]
-            : BranchFilters[0];
+            ? BranchFilters.FirstOrDefault(f => f.Id == prevBranch) ?? BranchFilters.FirstOrDefault()
+            : BranchFilters.FirstOrDefault();
 
         CategoryFilters.Clear();
         CategoryFilters.Add(new(null, "Todas las categorias"));
