@@ -23,6 +23,7 @@ public partial class RequestCartItemViewModel : ObservableObject
 
     [ObservableProperty]
     [NotifyPropertyChangedFor(nameof(SubTotal))]
+    [NotifyPropertyChangedFor(nameof(DiscountAmount))]
     private int _quantity = 1;
 
     public int     MaxStock      { get; init; }
