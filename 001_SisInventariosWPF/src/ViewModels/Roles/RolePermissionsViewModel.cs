@@ -248,6 +248,7 @@ public partial class RolePermissionsViewModel : ObservableObject
         _buttonLoadCts = null;
         IsLoadingButtons = false;
         Buttons.Clear();
+        OnPropertyChanged(nameof(HasButtons));
     }
 
     partial void OnSelectedScreenChanged(ScreenAssignmentDto? value)
