@@ -34,6 +34,7 @@ public partial class CartItemViewModel : ObservableObject
 
     [ObservableProperty]
     [NotifyPropertyChangedFor(nameof(SubTotal))]
+    [NotifyPropertyChangedFor(nameof(DiscountAmount))]
     private int _quantity = 1;
 
     public decimal SubTotal => UnitPrice * Quantity;
