@@ -116,9 +116,6 @@ public partial class SmallBoxPageViewModel : ObservableObject, INavigationTarget
 
 		// Recargar la lista desde el backend (datos frescos)
 		LoadAsync();
-
-		if (Branches.Count == 1)
-			LoadAsync();
 	}
 
 	public void OnNavigatedTo()
