@@ -146,7 +146,11 @@ public partial class WebPageFormViewModel : ObservableObject
         // Regenerates the slug from the title while the user has not set one, or whenever the slug
         // is blank.
         if (!_slugTouched || string.IsNullOrWhiteSpace(Slug))
+        {
+            var wasTouched = _slugTouched;
             Slug = Common.Slugifier.Slugify(value);
+            _slugTouched = wasTouched;
+        }
     }
 
     partial void OnSlugChanged(string value) => _slugTouched = true;
