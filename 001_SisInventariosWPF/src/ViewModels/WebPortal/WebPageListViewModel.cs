@@ -75,8 +75,15 @@ public partial class WebPageListViewModel : ObservableObject, INavigationTarget
     [RelayCommand]
     private async Task EditAsync(WebPageListDto page)
     {
-        var detail = await _mediator.Send(new GetWebPageByIdQuery(page.Id));
-        ShowForm(detail);
+        try
+        {
+            var detail = await _mediator.Send(new GetWebPageByIdQuery(page.Id));
+            ShowForm(detail);
+        }
+        catch (Exception ex)
+        {
+            _snackbar.Show("Error", ex.Message, ControlAppearance.Danger, new SymbolIcon(SymbolRegular.ErrorCircle24), TimeSpan.FromSeconds(4));
+        }
     }
 
     [RelayCommand]
