@@ -17,9 +17,16 @@ public partial class SaleView : UserControl
         {
             if (DataContext is SaleViewModel vm)
             {
+                vm.FocusNextCategoryRequested -= OnFocusNextCategory;
                 vm.FocusNextCategoryRequested += OnFocusNextCategory;
                 await vm.LoadCommand.ExecuteAsync(null);
             }
+        };
+
+        Unloaded += (_, _) =>
+        {
+            if (DataContext is SaleViewModel vm)
+                vm.FocusNextCategoryRequested -= OnFocusNextCategory;
         };
 
         ProductGrid.MouseDoubleClick += OnProductDoubleClick;
