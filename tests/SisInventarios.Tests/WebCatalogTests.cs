@@ -96,7 +96,7 @@ public sealed class WebCatalogTests(ApiFactory api) : IClassFixture<ApiFactory>
 
         Assert.Equal("nuevo-slug", (await Category(c, id)).Slug);
         Check($"{Count("web_redirect", "from_slug = 'viejo-slug' AND to_slug = 'nuevo-slug' AND redirect_type = 301")} = 1");
-        Check($"{Count("web_audit_log", $"entity_id = '{id}' AND action = 1 AND changes_json LIKE '%redirect 301%'")} = 1");
+        Check($"{Count("web_audit_log", $"entity_id = '{id}' AND action = 1 AND changes_json LIKE '%redirect 301%' AND changes_json NOT LIKE '%Slug:%Slug:%'")} = 1");
     }
 
     [Fact]

@@ -107,6 +107,7 @@ public sealed class WebCategoryRepository : IWebCategoryRepository
         {
             var original = entry.Property(prop).OriginalValue;
             var current = entry.Property(prop).CurrentValue;
+            if (prop == "Slug" && !string.IsNullOrWhiteSpace(original as string)) continue;
             if (!Equals(original, current))
                 changes.Add($"{label}: {Fmt(original)} → {Fmt(current)}");
         }
