@@ -40,21 +40,28 @@ public sealed class WasabiMediaStorageService : IMediaStorageService, IDisposabl
 
     public async Task DeleteByPrefixAsync(string prefix, CancellationToken ct = default)
     {
-        var list = await _client.ListObjectsV2Async(new ListObjectsV2Request
+        string? token = null;
+        do
         {
-            BucketName = _options.Bucket,
-            Prefix = prefix
-        }, ct);
+            var list = await _client.ListObjectsV2Async(new ListObjectsV2Request
+            {
+                BucketName = _options.Bucket,
+                Prefix = prefix,
+                ContinuationToken = token
+            }, ct);
 
-        if (list.S3Objects is null || list.S3Objects.Count == 0)
-            return;
+            if (list.S3Objects is null || list.S3Objects.Count == 0)
+                return;
 
-        var delReq = new DeleteObjectsRequest
-        {
-            BucketName = _options.Bucket,
-            Objects = list.S3Objects.Select(o => new KeyVersion { Key = o.Key }).ToList()
-        };
-        await _client.DeleteObjectsAsync(delReq, ct);
+            var delReq = new DeleteObjectsRequest
+            {
+                BucketName = _options.Bucket,
+                Objects = list.S3Objects.Select(o => new KeyVersion { Key = o.Key }).ToList()
+            };
+            await _client.DeleteObjectsAsync(delReq, ct);
+
+            token = list.IsTruncated == true ? list.NextContinuationToken : null;
+        } while (token is not null);
     }
 
     public string GetPublicUrl(string key)
