@@ -116,7 +116,7 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
         return (basePrice, null, false, 0);
     }
 
-#if FOREIGN_SCHEMA // WebCategory has no Subtitle and PublicCategoryDto takes nine fields; GetCategoriesAsync is PCR.4's.
+#if FOREIGN_SCHEMA // WebCategory has no Subtitle and PublicCategoryDto takes nine fields; GetCategoriesAsync stands in .CategoriesAndFooter.cs.
     public async Task<IReadOnlyList<PublicCategoryDto>> GetCategoriesAsync(
         Guid businessId, CancellationToken ct = default)
     {
@@ -138,7 +138,7 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
     }
 #endif
 
-#if FOREIGN_SCHEMA // Product has no Alias1/Alias2, WebBadge no Slug, WebProduct no CreatedAt, the card no Stock; GetProductsAsync is PCR.7's.
+#if FOREIGN_SCHEMA // Product has no Alias1/Alias2, WebBadge no Slug, WebProduct no CreatedAt, the card no Stock; GetProductsAsync stands in .Products.cs.
     public async Task<PagedResult<PublicProductCardDto>> GetProductsAsync(
         Guid businessId,
         string? categorySlug,
@@ -286,7 +286,7 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
             .AsReadOnly();
     }
 
-#if FOREIGN_SCHEMA // BusinessWebSettings is no entity of this model; GetSettingsAsync is PCR.8's.
+#if FOREIGN_SCHEMA // BusinessWebSettings is no entity of this model; GetSettingsAsync stands in .SettingsAndRedirects.cs.
     public async Task<PublicSettingsDto?> GetSettingsAsync(
         Guid businessId, CancellationToken ct = default)
     {

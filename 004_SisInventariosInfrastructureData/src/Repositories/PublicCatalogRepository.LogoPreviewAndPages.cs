@@ -38,7 +38,7 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
         }
     }
 
-#if FOREIGN_SCHEMA // WebHomeStatBoxes, WebHomeBrands and OrderIndex are another schema; GetHomeAsync is PCR.5's.
+#if FOREIGN_SCHEMA // WebHomeStatBoxes, WebHomeBrands and OrderIndex are another schema; GetHomeAsync stands in .Home.cs.
     public async Task<PublicHomeDto?> GetHomeAsync(Guid businessId, CancellationToken ct = default)
     {
         var config = await _context.WebHomeConfigs.AsNoTracking()
@@ -154,7 +154,7 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
             .Select(p => new PublicPageDto(p.Slug, p.Title, p.MetaTitle, p.MetaDescription, p.LongDescription, (int)p.PageType))
             .FirstOrDefaultAsync(ct);
 
-#if FOREIGN_SCHEMA // Branches, WebBranchDetails, WebBranchSocials, BranchSummaryComposer are another schema; the branch members are PCR.3's.
+#if FOREIGN_SCHEMA // Branches, WebBranchDetails, WebBranchSocials, BranchSummaryComposer are another schema; the branch members stand in .Branches.cs.
     public async Task<IReadOnlyList<PublicBranchDto>> GetBranchesAsync(Guid businessId, CancellationToken ct = default)
     {
         var rows = await _context.Branches.AsNoTracking()
@@ -237,7 +237,7 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
     }
 #endif
 
-#if FOREIGN_SCHEMA // repeat of PCR.4's GetFooterPagesAsync.
+#if FOREIGN_SCHEMA // repeat of GetFooterPagesAsync in .CategoriesAndFooter.cs.
     public async Task<IReadOnlyList<PublicPageLinkDto>> GetFooterPagesAsync(Guid businessId, CancellationToken ct = default)
     {
         var rows = await _context.WebPages.AsNoTracking()
@@ -254,7 +254,7 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
     }
 #endif
 
-#if FOREIGN_SCHEMA // WebRedirect has no IsActive, ToTarget or StatusCode; GetRedirectAsync is PCR.8's.
+#if FOREIGN_SCHEMA // WebRedirect has no IsActive, ToTarget or StatusCode; GetRedirectAsync stands in .SettingsAndRedirects.cs.
     public async Task<PublicRedirectDto?> GetRedirectAsync(Guid businessId, string fromSlug, CancellationToken ct = default)
     {
         var row = await _context.WebRedirects.AsNoTracking()
@@ -280,7 +280,7 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
         await _context.SaveChangesAsync(ct);
     }
 
-#if FOREIGN_SCHEMA // MetaKeywords, BasePrice, Category, AliasSlugs, WebProductImages, WebVariants... are another schema; GetProductBySlugAsync is PCR.6's.
+#if FOREIGN_SCHEMA // MetaKeywords, BasePrice, Category, AliasSlugs, WebProductImages, WebVariants... are another schema; GetProductBySlugAsync stands in .ProductDetail.cs.
     public async Task<PublicProductDetailDto?> GetProductBySlugAsync(Guid businessId, string slug, CancellationToken ct = default)
     {
         // Two lookups: primary by slug; fallback for AliasSlugs comparing in-memory.

@@ -68,7 +68,7 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
             urls.AsReadOnly());
     }
 
-#if FOREIGN_SCHEMA // Badges and the core-category PublicCategoryDto are another schema; GetBadgesAsync is the primary's, GetCategoriesAsync PCR.4's.
+#if FOREIGN_SCHEMA // Badges and the core-category PublicCategoryDto are another schema; GetBadgesAsync is the primary's, GetCategoriesAsync stands in .CategoriesAndFooter.cs.
     public async Task<IReadOnlyList<PublicBadgeDto>> GetBadgesAsync(Guid businessId, CancellationToken ct)
     {
         var list = await _context.Badges
