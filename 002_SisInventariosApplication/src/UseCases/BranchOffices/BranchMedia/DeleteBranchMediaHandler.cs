@@ -1,5 +1,5 @@
 /*
- * Removes a media record through the branch repository, then deletes stored files by the public id
+ * Removes a media record through the branch repository, then deletes stored files under the path base
  * that the repository returns. The record goes first, so a storage failure can leave files with no
  * record.
  */
@@ -22,10 +22,10 @@ public sealed class DeleteBranchMediaHandler : IRequestHandler<DeleteBranchMedia
 
     public async Task<Unit> Handle(DeleteBranchMediaCommand request, CancellationToken ct)
     {
-        var publicId = await _repo.DeleteMediaAsync(request.MediaId, ct);
-        // Storage is called only when the repository returned a non-empty id.
-        if (!string.IsNullOrEmpty(publicId))
-            await _storage.DeleteByPrefixAsync(publicId, ct);
+        var pathBase = await _repo.DeleteMediaAsync(request.MediaId, ct);
+        // Storage is called only when the repository returned a non-empty path base.
+        if (!string.IsNullOrEmpty(pathBase))
+            await _storage.DeleteByPrefixAsync(pathBase, ct);
 
         return Unit.Value;
     }

@@ -24,10 +24,10 @@ public sealed class UpdateWebPageHandler : IRequestHandler<UpdateWebPageCommand,
         if (exists)
             throw new InvalidOperationException($"Ya existe una página con el slug \"{r.Data.Slug}\".");
 
-        var before = await _repo.UpdateAsync(r.Id, r.UserId, r.Data, ct);
+        var detail = await _repo.UpdateAsync(r.Id, r.UserId, r.Data, ct);
         await _audit.LogAsync(
             r.BusinessId, r.UserId, "WebPage", r.Id,
-            WebAuditActionType.Update, before, ct);
+            WebAuditActionType.Update, detail, ct);
 
         return Unit.Value;
     }

@@ -28,7 +28,7 @@ public sealed class UpdateWebProductHandler : IRequestHandler<UpdateWebProductCo
 
         CreateWebProductHandler.ValidateOffer(d);
 
-        var after = await _repo.UpdateAsync(
+        var detail = await _repo.UpdateAsync(
             request.Id,
             request.UserId,
             d,
@@ -42,7 +42,7 @@ public sealed class UpdateWebProductHandler : IRequestHandler<UpdateWebProductCo
             "WebProduct",
             request.Id,
             WebAuditActionType.Update,
-            after,
+            detail,
             ct);
 
         return Unit.Value;
