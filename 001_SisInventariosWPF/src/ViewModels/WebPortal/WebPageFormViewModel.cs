@@ -10,6 +10,7 @@ using System.Windows.Media;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using SisInventarios.Application.Common.Interfaces;
+using SisInventarios.Domain.Enums;
 using SisInventarios.Application.DTOs.Web;
 using SisInventarios.Application.UseCases.Web.WebPages;
 using SisInventarios.Application.UseCases.Web.WebPages.CreatePagePreview;
@@ -133,7 +134,7 @@ public partial class WebPageFormViewModel : ObservableObject
             _metaTitle = existing.MetaTitle;
             _metaDescription = existing.MetaDescription;
             _longDescription = existing.LongDescription;
-            _isFaq = existing.PageType == 1;
+            _isFaq = existing.PageType == (int)WebPageType.Faq;
             _showInFooter = existing.ShowInFooter;
             _sortOrder = existing.SortOrder;
             // Keeps later title edits from replacing the stored slug.
@@ -241,7 +242,7 @@ public partial class WebPageFormViewModel : ObservableObject
         MetaTitle: MetaTitle?.Trim(),
         MetaDescription: MetaDescription?.Trim(),
         LongDescription: LongDescription,
-        PageType: IsFaq ? 1 : 0,
+        PageType: IsFaq ? (int)WebPageType.Faq : (int)WebPageType.Page,
         ShowInFooter: ShowInFooter,
         SortOrder: SortOrder);
 

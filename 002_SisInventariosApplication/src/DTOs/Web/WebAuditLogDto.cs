@@ -1,3 +1,5 @@
+using SisInventarios.Application.Common.Interfaces;
+
 namespace SisInventarios.Application.DTOs.Web;
 
 /// <summary>
@@ -18,13 +20,13 @@ public sealed record WebAuditLogDto(
     public string ChangesDisplay => Changes ?? string.Empty;
 
     /// <summary>Acción en forma verbal: "Creó", "Editó", etc.</summary>
-    public string ActionLabel => Action switch
+    public string ActionLabel => (WebAuditActionType)Action switch
     {
-        0 => "Creó",
-        1 => "Editó",
-        2 => "Eliminó",
-        3 => "Publicó",
-        4 => "Despublicó",
+        WebAuditActionType.Create => "Creó",
+        WebAuditActionType.Update => "Editó",
+        WebAuditActionType.Delete => "Eliminó",
+        WebAuditActionType.Publish => "Publicó",
+        WebAuditActionType.Unpublish => "Despublicó",
         _ => "Acción"
     };
 
@@ -59,24 +61,24 @@ public sealed record WebAuditLogDto(
     public string Summary => $"{ActionLabel} {Article} {EntityDisplay}";
 
     /// <summary>Nombre del ícono según la acción.</summary>
-    public string ActionIcon => Action switch
+    public string ActionIcon => (WebAuditActionType)Action switch
     {
-        0 => "AddCircle24",
-        1 => "Edit24",
-        2 => "Delete24",
-        3 => "Eye24",
-        4 => "EyeOff24",
+        WebAuditActionType.Create => "AddCircle24",
+        WebAuditActionType.Update => "Edit24",
+        WebAuditActionType.Delete => "Delete24",
+        WebAuditActionType.Publish => "Eye24",
+        WebAuditActionType.Unpublish => "EyeOff24",
         _ => "Info24"
     };
 
     /// <summary>Color de fondo del avatar de la acción.</summary>
-    public string ActionColor => Action switch
+    public string ActionColor => (WebAuditActionType)Action switch
     {
-        0 => "#27AE60",
-        1 => "#0078D4",
-        2 => "#E74C3C",
-        3 => "#27AE60",
-        4 => "#C55A11",
+        WebAuditActionType.Create => "#27AE60",
+        WebAuditActionType.Update => "#0078D4",
+        WebAuditActionType.Delete => "#E74C3C",
+        WebAuditActionType.Publish => "#27AE60",
+        WebAuditActionType.Unpublish => "#C55A11",
         _ => "#888888"
     };
 

@@ -1,3 +1,5 @@
+using SisInventarios.Domain.Enums;
+
 namespace SisInventarios.Application.DTOs.Web;
 
 /// <summary>Página estática o preguntas frecuentes (lista en administración).</summary>
@@ -10,7 +12,7 @@ public sealed record WebPageListDto(
     bool IsPublished,
     int SortOrder)
 {
-    public string PageTypeLabel => PageType == 1 ? "FAQ" : "Página";
+    public string PageTypeLabel => PageType == (int)WebPageType.Faq ? "FAQ" : "Página";
     public string StatusLabel => IsPublished ? "Publicada" : "Borrador";
 }
 
