@@ -40,12 +40,10 @@ public sealed class UploadBranchMediaHandler : IRequestHandler<UploadBranchMedia
         }
 
         // 4. Persistir registro en DB
-        var id = await _repo.AddMediaAsync(
+        return await _repo.AddMediaAsync(
             request.BranchOfficeId,
             pathBase,           // guarda el base path, no la URL completa
             request.AltText?.Trim(),
             ct);
-
-        return id;
     }
 }
