@@ -32,11 +32,11 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
         if (!string.IsNullOrWhiteSpace(badgeSlug))
         {
             var slug = badgeSlug.Trim();
-            var match = await _context.WebBadges.AsNoTracking()
+            var badges = await _context.WebBadges.AsNoTracking()
                 .Where(b => b.IdBussines == businessId && b.IsActive)
                 .Select(b => new { b.IdWebBadge, b.Name })
                 .ToListAsync(ct);
-            var idBadge = match.FirstOrDefault(b => Slugifier.Slugify(b.Name) == slug)?.IdWebBadge;
+            var idBadge = badges.FirstOrDefault(b => Slugifier.Slugify(b.Name) == slug)?.IdWebBadge;
             if (idBadge == null)
                 return new PagedResult<PublicProductCardDto>(Array.Empty<PublicProductCardDto>(), page, pageSize, 0);
             q = q.Where(p => p.IdWebBadge == idBadge);
@@ -56,29 +56,28 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
             q = q.Where(p => p.OfferPrice != null
                              && p.OfferStartDate <= now && p.OfferEndDate >= now);
 
-        var base0 = q.Select(p => new
+        var priced = q.Select(p => new
         {
             P = p,
-            Eff = p.OfferPrice != null && p.OfferPrice > 0
+            EffectivePrice = p.OfferPrice != null && p.OfferPrice > 0
                   && p.OfferStartDate <= now && p.OfferEndDate >= now
-                  && p.OfferPrice < (p.WebPrice ?? (p.IdProductStatusPriceNavigation != null ? (decimal?)p.IdProductStatusPriceNavigation.Price : null) ?? 0m)
+                  && p.OfferPrice < (p.WebPrice ?? (p.IdProductStatusPriceNavigation != null ? p.IdProductStatusPriceNavigation.Price : null) ?? 0m)
                       ? p.OfferPrice!.Value
-                      : (p.WebPrice ?? (p.IdProductStatusPriceNavigation != null ? (decimal?)p.IdProductStatusPriceNavigation.Price : null) ?? 0m),
+                      : (p.WebPrice ?? (p.IdProductStatusPriceNavigation != null ? p.IdProductStatusPriceNavigation.Price : null) ?? 0m),
             Stock = p.IdProductNavigation.BranchOfficeInventories.Sum(b => b.Amount ?? 0)
         });
-        if (minPrice.HasValue) base0 = base0.Where(x => x.Eff >= minPrice.Value);
-        if (maxPrice.HasValue) base0 = base0.Where(x => x.Eff <= maxPrice.Value);
-        if (inStock) base0 = base0.Where(x => x.Stock > 0);
+        if (minPrice.HasValue) priced = priced.Where(x => x.EffectivePrice >= minPrice.Value);
+        if (maxPrice.HasValue) priced = priced.Where(x => x.EffectivePrice <= maxPrice.Value);
+        if (inStock) priced = priced.Where(x => x.Stock > 0);
 
-        var total = await base0.CountAsync(ct);
-        var s2 = sort;
-        var ordered = s2 switch
+        var total = await priced.CountAsync(ct);
+        var ordered = sort switch
         {
-            "price_asc" => base0.OrderBy(x => x.Eff),
-            "price_desc" => base0.OrderByDescending(x => x.Eff),
-            "newest" => base0.OrderByDescending(x => x.P.CreateDate),
-            "name" => base0.OrderBy(x => x.P.Name),
-            _ => base0.OrderByDescending(x => x.P.IsFeatured).ThenBy(x => x.P.SortOrder).ThenBy(x => x.P.Name)
+            "price_asc" => priced.OrderBy(x => x.EffectivePrice),
+            "price_desc" => priced.OrderByDescending(x => x.EffectivePrice),
+            "newest" => priced.OrderByDescending(x => x.P.CreateDate),
+            "name" => priced.OrderBy(x => x.P.Name),
+            _ => priced.OrderByDescending(x => x.P.IsFeatured).ThenBy(x => x.P.SortOrder).ThenBy(x => x.P.Name)
         };
 
         var rows = await ToFlat(ordered.ThenBy(x => x.P.Slug).Skip((page - 1) * pageSize).Take(pageSize).Select(x => x.P))

@@ -282,7 +282,7 @@ public sealed partial class PublicCatalogRepository : IPublicCatalogRepository
 
         return rows
             .Select(r => MapCard(r, now))
-            .ToList<PublicProductCardDto>()
+            .ToList()
             .AsReadOnly();
     }
 

@@ -90,10 +90,10 @@ public sealed class WasabiMediaStorageService : IMediaStorageService, IDisposabl
             using var resp = await _client.GetObjectAsync(_options.Bucket, key, ct);
             using var ms = new MemoryStream();
             await resp.ResponseStream.CopyToAsync(ms, ct);
-            var ct2 = string.IsNullOrWhiteSpace(resp.Headers.ContentType)
+            var contentType = string.IsNullOrWhiteSpace(resp.Headers.ContentType)
                 ? "application/octet-stream"
                 : resp.Headers.ContentType;
-            return new MediaStreamResult(ms.ToArray(), ct2);
+            return new MediaStreamResult(ms.ToArray(), contentType);
         }
         catch (Amazon.S3.AmazonS3Exception ex) when (ex.StatusCode == System.Net.HttpStatusCode.NotFound)
         {
