@@ -235,7 +235,7 @@ public partial class ComboFormViewModel : ObservableObject
             // When nothing is selected but the search narrowed the list to exactly one option,
             // that option is taken, so typing a search and adding works without clicking.
             if (ProductOptionsView.Count == 1)
-                SelectedProduct = (ProductStatusPriceOptionDto)ProductOptionsView.Cast<ProductStatusPriceOptionDto>().First();
+                SelectedProduct = ProductOptionsView.Cast<ProductStatusPriceOptionDto>().First();
         }
 
         if (SelectedProduct is null)

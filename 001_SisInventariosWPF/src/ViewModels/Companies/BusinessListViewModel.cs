@@ -66,9 +66,9 @@ public partial class BusinessListViewModel : ObservableObject, INavigationTarget
         {
             if (IsLoading) return string.Empty;
             int filtered = BusinessesView.Count;
-            int source = _source.Count;
-            if (IsFiltered) return $"{filtered} de {source} resultado{(filtered == 1 ? "" : "s")}";
-            return source > 0 ? $"{source} empresa{(source == 1 ? "" : "s")}" : string.Empty;
+            int total = _source.Count;
+            if (IsFiltered) return $"{filtered} de {total} resultado{(filtered == 1 ? "" : "s")}";
+            return total > 0 ? $"{total} empresa{(total == 1 ? "" : "s")}" : string.Empty;
         }
     }
 

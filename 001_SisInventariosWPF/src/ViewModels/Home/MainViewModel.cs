@@ -635,7 +635,7 @@ public partial class MainViewModel : ObservableObject
         // Leaving the price editor with unsaved changes asks for confirmation, even when the
         // target is the price screen itself; the check relies on that view's DataContext being a
         // PriceConfigViewModel.
-        if (CurrentView == (object)_priceConfigView &&
+        if (CurrentView == _priceConfigView &&
             _priceConfigView.DataContext is SisInventarios.WPF.ViewModels.PriceConfig.PriceConfigViewModel pVm &&
             pVm.HasChanges)
         {

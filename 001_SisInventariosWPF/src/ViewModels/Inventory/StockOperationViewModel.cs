@@ -157,7 +157,7 @@ public partial class StockOperationViewModel : ObservableObject
     }
 
     // ── Tipo de operación para los ToggleButtons ─────────────────────────────
-    // (observable para que SegmentButton.IsChecked se actualice correctamente)
+    // (observable para que RadioButton.IsChecked se actualice correctamente)
     [ObservableProperty]
     [NotifyPropertyChangedFor(nameof(OperationLabel))]
     [NotifyPropertyChangedFor(nameof(CurrentStockForStatus))]

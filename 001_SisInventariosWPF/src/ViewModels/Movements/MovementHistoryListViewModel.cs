@@ -208,17 +208,17 @@ public partial class MovementHistoryListViewModel : ObservableObject, INavigatio
             if (!ReferenceEquals(_historyLoad, cts) || cts.Token.IsCancellationRequested)
                 return;
 
-            var filtered = result.ToList();
+            var items = result.ToList();
             if (!_currentUser.IsSysAdmin)
             {
                 var allowed = BranchFilters.Where(f => f.Id is not null)
                     .Select(f => f.Name).ToHashSet(StringComparer.OrdinalIgnoreCase);
-                filtered = filtered
+                items = items
                     .Where(m => allowed.Contains(m.BranchOfficeName))
                     .ToList();
             }
 
-            _all = filtered;
+            _all = items;
             RebuildTypeFilters();
             ApplyFilters();
         }

@@ -92,13 +92,11 @@ public partial class ProductStatusFormViewModel : ObservableObject
         {
             if (IsEditing)
             {
-                var command = new UpdateProductStatusCommand(_editId!.Value, _businessId, Name.Trim());
-                await _mediator.Send(command);
+                await _mediator.Send(new UpdateProductStatusCommand(_editId!.Value, _businessId, Name.Trim()));
             }
             else
             {
-                var command = new CreateProductStatusCommand(_businessId, Name.Trim());
-                await _mediator.Send(command);
+                await _mediator.Send(new CreateProductStatusCommand(_businessId, Name.Trim()));
             }
 
             // This is reached only after the command succeeds, and it passes true when an existing

@@ -189,14 +189,13 @@ public partial class InventoryReportViewModel : ObservableObject, INavigationTar
             if (!_currentUser.IsSysAdmin)
             {
                 // Aplicar filtro de sucursales para usuarios normales
-                var branchesTask2 = await branchesTask;
-                var branches = branchesTask2
+                var allowedBranchNames = (await branchesTask)
                     .Where(b => _currentUser.BranchOfficeIds.Contains(b.Id))
                     .Select(b => b.Name)
                     .ToHashSet(StringComparer.OrdinalIgnoreCase);
                 
                 _all = _all
-                    .Where(i => branches.Contains(i.BranchName))
+                    .Where(i => allowedBranchNames.Contains(i.BranchName))
                     .ToList();
             }
 

@@ -62,7 +62,7 @@ public partial class SmallBoxPageViewModel : ObservableObject, INavigationTarget
 			var all = await _mediator.Send(new GetAllBranchOfficesQuery(_currentUser.BusinessId.Value));
 
 			var branches = _currentUser.IsSysAdmin
-				? (IReadOnlyList<BranchOfficeDto>)all
+				? all
 				: all.Where(b => _currentUser.BranchOfficeIds.Contains(b.Id)).ToList();
 
 			Branches.Clear();
