@@ -10,10 +10,10 @@ using System.Windows.Media;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using SisInventarios.Application.Common.Interfaces;
-using SisInventarios.Domain.Enums;
 using SisInventarios.Application.DTOs.Web;
 using SisInventarios.Application.UseCases.Web.WebPages;
 using SisInventarios.Application.UseCases.Web.WebPages.CreatePagePreview;
+using SisInventarios.Domain.Enums;
 
 namespace SisInventarios.WPF.ViewModels.WebPortal;
 
